@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FcBkLoginButton : MonoBehaviour
+{
+    [SerializeField]
+    GameObject loginButton;
+    [SerializeField]
+    GameObject shareBtn;
+}
