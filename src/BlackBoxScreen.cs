@@ -32,7 +32,7 @@ public class BlackBoxScreen : MonoBehaviour {
     }
 
     void Update() {
-        if (LevelController.instance.GetRigState() == Rig.RigState.IDLE && _allowTap) { 
+        if (LevelController.instance.GetRigState() == LevelController.RigState.BLACKBOX && _allowTap) { 
             // A held Tap button fires once until released; a mouse click fires every press
             // regardless of _tapped.
             if ( Input.GetButton("Tap") && !_tapped || Input.GetMouseButtonDown(0) )

@@ -31,7 +31,7 @@ public class FacePunch : MonoBehaviour
 
     void Start()
     {
-        if (Config.deviceName == Config.DEVICE.RIFT_CV1)
+        if (Config.deviceName == Config.Devicenames.RIFT_CV1)
         {
             useOverlay = true;  //turn this off to improve performance, user will still see visual feedback for being hit.
             useBloom = false; //turn this off to to improve performance. The most classy look, try to keep it in at all times, especially for higher end build.

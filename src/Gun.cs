@@ -113,8 +113,8 @@ public class Gun : MonoBehaviour
             bull.SetActive(true);
             bull.GetComponent<Bullet_Abstract>().Play();
 
-            // OnGunFired is called without a null check and must be set before the first shot.
-            OnGunFired(bull.GetComponent<Bullet_Abstract>());
+            if (OnGunFired != null)
+                OnGunFired(bull.GetComponent<Bullet_Abstract>());
             gunAnimation.Fire();
 
             // Charge tweens back to 1 over rechargeTime; it is never restored if the pool is

@@ -62,7 +62,15 @@ public class GunUnlocker : MonoBehaviour {
     /// </summary>
     void ActivateAt(Color c)
     {
-        
+        gunShellSharedMaterial.color = c;
+        gunGlowSharedMaterial.color = c;
+        gunHandleOutlineSharedMaterial.color = c;
+        handSharedMaterial.color = c;
+        foreach (GunAnimation anim in gunAnimations)
+        {
+            anim.glowColor = c;
+            anim.ShellColor = c;
+        }
     }
 
 	

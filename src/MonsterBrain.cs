@@ -200,6 +200,7 @@ public class MonsterBrain : MonoBehaviour
 
             float dist = Vector3.Distance(currentWaypoint.position, transform.position);
             SwitchToState(MonsterState.PATROL);
+            nav.SetDestination(currentWaypoint.position);
 
         }
     }

@@ -45,7 +45,7 @@ public class PostRequests : MonoBehaviour
         {
             version = "facebook";
         }
-        else if (Config.Platform == Config.PLATFORM.OCULUS)
+        else if (Config.Platform == Config.PLATFORM.OCULUS_GO)
         {
             version = "oculus";
         }

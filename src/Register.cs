@@ -10,7 +10,7 @@ public class Register : MonoBehaviour
 
     void Registertry()
     {
-        if (Config.Platform == Config.PLATFORM.OCULUS)
+        if (Config.Platform == Config.PLATFORM.OCULUS_GO)
         {
             if (OculusHandlerSingleton.Instance.hasUser && (Application.internetReachability != NetworkReachability.NotReachable))
             {

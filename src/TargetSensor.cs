@@ -85,6 +85,7 @@ public class TargetSensor : MonoBehaviour {
         targets = GetComponentsInChildren<Targethit>();
         
         foreach(Targethit target in targets){
+            target.OnHit = HandleTargetHit;
             target.Init();
         }
     }

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// The platform the rig rides on; PlatformController parents the rig to it and it to the path.
+/// </summary>
+public class ElevatorScript : MonoBehaviour {
+}
