@@ -1,6 +1,7 @@
 // The start: builds the game's scenes and runs frames from the commands typed on standard input.
 using System;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -13,7 +14,7 @@ static class Program
         foreach (string arg in args)
         {
             if (Enum.TryParse(arg, true, out Config.PLATFORM platform)) Config.Platform = platform;
-            else start = arg;
+            else start = SceneName(arg);
         }
         // The same run for the same input.
         UnityEngine.Random.InitState(1);
@@ -35,24 +36,29 @@ static class Program
                 {
                     case "tap": Engine.Tap(); Engine.Step(); break;
                     case "key":
-                        Engine.PressKey(Enum.Parse<KeyCode>(rest, true));
+                        KeyCode key = Enum.Parse<KeyCode>(rest, true);
+                        if (!Enum.IsDefined(key)) throw new ArgumentException(rest);   // a name, not a number
+                        Engine.PressKey(key);
                         Engine.Step();   // down
                         Engine.Step();   // up
                         break;
                     case "aim": Scenes.Aim(Number(words[0]), Number(words[1])); break;
                     case "type": Scenes.Type(rest); break;
                     case "wait": Engine.Run(Number(rest)); break;
-                    case "scene": SceneManager.LoadScene(rest); break;
+                    case "scene": SceneManager.LoadScene(SceneName(rest)); break;
                     case "show": foreach (string s in Scenes.Show()) Console.WriteLine(s); break;
                     default: Console.WriteLine("unknown command: " + line); break;
                 }
             }
-            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is NullReferenceException)
             {
                 Console.WriteLine("bad command: " + line);
             }
         }
     }
+
+    // A scene's name, in any case.
+    static string SceneName(string name) => Scenes.Names.FirstOrDefault(n => n.Equals(name, StringComparison.OrdinalIgnoreCase)) ?? name;
 
     static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 }

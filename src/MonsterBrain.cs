@@ -394,7 +394,7 @@ public class MonsterBrain : MonoBehaviour
                 if (proximityToPlayer < minSpotDist)
                     playerInSight = IsPlayerInSight();
 
-                if (playerInSight)
+                if (playerInSight && myState != MonsterState.DIEING)
                 {
                     PlayerPrefs.SetInt("playerSpotted", 1);
                     SwitchToState(MonsterState.CHARGING);

@@ -16,7 +16,8 @@ namespace UnityEngine
 
     /// <summary>
     /// A GET, or a POST of the form's fields (application/x-www-form-urlencoded), started at construction;
-    /// a coroutine yielding it waits until the answer is in.
+    /// a coroutine yielding it waits until the answer is in. The host's frames run faster than real
+    /// time, so the frame that checks a loading request waits for its answer (10 s at most).
     /// </summary>
     public class WWW : CustomYieldInstruction, IDisposable
     {
@@ -43,7 +44,7 @@ namespace UnityEngine
         }
 
         public bool isDone => request.IsCompleted;
-        public override bool keepWaiting => !isDone;
+        public override bool keepWaiting => !request.Wait(TimeSpan.FromSeconds(10));
         public byte[] bytes => isDone ? request.Result.bytes : new byte[0];
         public string text => Encoding.UTF8.GetString(bytes);
         public string error => isDone ? request.Result.error : null;
