@@ -14,7 +14,6 @@ namespace UnityEngine
         static double t, unscaledT;
         public static float time => (float)t;
         public static float unscaledTime => (float)unscaledT;
-        public static float realtimeSinceStartup => unscaledTime;
         public static float timeSinceLevelLoad => time - levelLoadTime;
         public static int frameCount { get; private set; }
 
@@ -129,7 +128,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal string method;
         internal object wait;
         internal float until;
         internal int frame;

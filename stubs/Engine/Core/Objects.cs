@@ -187,17 +187,7 @@ namespace UnityEngine
             Engine.invokes.Add(new Engine.Invocation { target = this, method = methodName, time = Time.time + time, rate = repeatRate });
         public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.target == this);
         public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.target == this && i.method == methodName);
-        public bool IsInvoking() => Engine.invokes.Exists(i => i.target == this);
-        public bool IsInvoking(string methodName) => Engine.invokes.Exists(i => i.target == this && i.method == methodName);
 
-        public Coroutine StartCoroutine(string methodName, object value = null)
-        {
-            var e = (IEnumerator)Engine.CallWith(this, methodName, value);
-            if (e == null) return null;
-            var co = StartCoroutine(e);
-            if (co != null) co.method = methodName;
-            return co;
-        }
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (!gameObject.activeInHierarchy)
@@ -210,10 +200,6 @@ namespace UnityEngine
             Engine.Resume(co);
             return co;
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) Engine.StopCoroutines(c => c == routine); }
-        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(c => c.owner == this && c.routine == routine);
-        public void StopCoroutine(string methodName) => Engine.StopCoroutines(c => c.owner == this && c.method == methodName);
-        public void StopAllCoroutines() => Engine.StopCoroutines(c => c.owner == this);
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]

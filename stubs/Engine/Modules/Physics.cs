@@ -261,18 +261,6 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~(1 << 2);
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 
-        // The layer collision matrix (the project's physics settings): pairs of layers that never meet.
-        static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
-
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            var pair = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
-            if (ignore) ignoredLayers.Add(pair); else ignoredLayers.Remove(pair);
-        }
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) =>
-            ignoredLayers.Contains((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
-        static bool Ignored(Collider a, Collider b) => GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer);
-
         // Overlapping pairs of the last step; true for trigger pairs.
         static Dictionary<(Collider, Collider), bool> touching = new Dictionary<(Collider, Collider), bool>();
 
@@ -318,7 +306,7 @@ namespace UnityEngine
             for (int i = 0; i < live.Count; i++)
                 for (int j = i + 1; j < live.Count; j++)
                 {
-                    if ((rbs[i] == null && rbs[j] == null) || rbs[i] == rbs[j] || Ignored(live[i], live[j]) || !shapes[i].Overlaps(shapes[j])) continue;
+                    if ((rbs[i] == null && rbs[j] == null) || rbs[i] == rbs[j] || !shapes[i].Overlaps(shapes[j])) continue;
                     var key = (live[i], live[j]);
                     bool trigger = live[i].isTrigger || live[j].isTrigger;
                     now[key] = trigger;
@@ -375,7 +363,7 @@ namespace UnityEngine
                 Shape s = own.WorldShape();
                 foreach (Collider other in all)
                 {
-                    if (other.isTrigger || other.attachedRigidbody == rb || Ignored(own, other)) continue;
+                    if (other.isTrigger || other.attachedRigidbody == rb) continue;
                     Shape o = other.WorldShape();
                     float d0 = o.Distance(s.a);
                     float t = d0 > s.r ? o.FirstHit(s.a, s.a + delta, s.r) : o.Distance(s.a + delta) < d0 ? 0 : -1;
