@@ -183,10 +183,6 @@ namespace DG.Tweening
         public static T Play<T>(this T t) where T : Tween { if (t != null && t.active && !t.completed) t.isPlaying = true; return t; }
         public static T Pause<T>(this T t) where T : Tween { if (t != null) t.isPlaying = false; return t; }
         public static void TogglePause(this Tween t) { if (t.isPlaying) t.Pause(); else t.Play(); }
-        public static void Rewind(this Tween t) { if (t != null && t.active) t.Rewind(); }
-        public static void Restart(this Tween t) { if (t != null && t.active) { t.Rewind(); t.Play(); } }
-        public static void Complete(this Tween t) { if (t != null && t.active && !t.completed && t.loops >= 0) t.Goto(t.FullDuration); }
         public static bool IsActive(this Tween t) => t != null && t.active;
-        public static bool IsPlaying(this Tween t) => t != null && t.active && t.isPlaying;
     }
 }

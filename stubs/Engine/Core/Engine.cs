@@ -200,12 +200,6 @@ namespace UnityEngine
             var m = Method(target.GetType(), name, 0);
             return m == null ? null : Invoke(m, target, null);
         }
-        // Calls name(value) if that exists, else name(); for StartCoroutine(string, value).
-        internal static object CallWith(Object target, string name, object value)
-        {
-            var m = Method(target.GetType(), name, 1);
-            return m != null ? Invoke(m, target, new[] { value }) : Call(target, name);
-        }
         internal static bool CallMessage(Object target, string name, object value)
         {
             var m = Method(target.GetType(), name, 1);

@@ -11,9 +11,8 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        static double t, unscaledT;
+        static double t;
         public static float time => (float)t;
-        public static float unscaledTime => (float)unscaledT;
         public static float timeSinceLevelLoad => time - levelLoadTime;
         public static int frameCount { get; private set; }
 
@@ -22,14 +21,13 @@ namespace UnityEngine
             unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
             t += deltaTime;
-            unscaledT += dt;
             frameCount++;
         }
         internal static void Reset()
         {
             timeScale = 1;
             deltaTime = unscaledDeltaTime = levelLoadTime = 0;
-            t = unscaledT = 0;
+            t = 0;
             frameCount = 0;
         }
     }
@@ -56,11 +54,8 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         // The headset's one button, "Tap", is the primary mouse button.
         public static bool GetButton(string buttonName) => buttonName == "Tap" && GetKey(KeyCode.Mouse0);
-        public static bool GetButtonDown(string buttonName) => buttonName == "Tap" && GetKeyDown(KeyCode.Mouse0);
         public static bool GetButtonUp(string buttonName) => buttonName == "Tap" && GetKeyUp(KeyCode.Mouse0);
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
     }
 
     public enum KeyCode
@@ -81,14 +76,9 @@ namespace UnityEngine
     {
         static string Text(object message) => message == null ? "Null" : message.ToString();
         public static void Log(object message) => Console.Out.WriteLine(Text(message));
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Console.Out.WriteLine("Warning: " + Text(message));
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Console.Out.WriteLine("Error: " + Text(message));
-        public static void LogError(object message, Object context) => LogError(message);
-        public static void LogException(Exception exception) => Engine.LogException(exception);
         public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0) { }
     }
 
     public struct LayerMask
@@ -97,17 +87,9 @@ namespace UnityEngine
         static LayerMask() { names[0] = "Default"; names[1] = "TransparentFX"; names[2] = "Ignore Raycast"; names[4] = "Water"; names[5] = "UI"; }
 
         int mask;
-        public int value { get => mask; set => mask = value; }
         public static implicit operator int(LayerMask m) => m.mask;
         public static implicit operator LayerMask(int i) => new LayerMask { mask = i };
         public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
-        public static string LayerToName(int layer) => names[layer] ?? "";
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-            return m;
-        }
     }
 
     public class YieldInstruction { }

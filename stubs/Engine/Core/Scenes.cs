@@ -10,7 +10,6 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        public static int sceneCountInBuildSettings => Engine.scenes.Count;
         public static Scene GetActiveScene() => Engine.activeScene;
         public static void LoadScene(int sceneBuildIndex) => Engine.LoadScene(sceneBuildIndex);
         public static void LoadScene(string sceneName)

@@ -16,7 +16,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1, pitch = 1;
-        public bool loop, mute;
+        public bool loop;
         bool playing;
         float played;
 
@@ -29,7 +29,6 @@ namespace UnityEngine
         }
         public void Stop() => playing = false;
         public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
 
         void Update()
         {

@@ -9,9 +9,6 @@ namespace UnityEngine.AI
         Vector3 target;
         bool hasPath;
 
-        public Vector3 destination { get => hasPath ? target : transform.position; set => SetDestination(value); }
-        public float remainingDistance => hasPath ? Vector3.Distance(transform.position, target) : 0;
-
         public bool SetDestination(Vector3 target)
         {
             this.target = target;

@@ -158,7 +158,6 @@ namespace UnityEngine
         public float distance { get; set; }
         public Collider collider { get; internal set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 
     /// <summary>
@@ -288,9 +287,6 @@ namespace UnityEngine
             }
             return best != float.MaxValue;
         }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Raycast(origin, direction, out _, maxDistance, layerMask);
 
         /// <summary>One physics step: move the bodies (a moving sphere stops at what it meets first), then report new and ended overlaps.</summary>
         internal static void Step(float dt)

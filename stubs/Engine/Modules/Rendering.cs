@@ -14,14 +14,13 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A shader and a bag of named colours, floats, textures and texture offsets.</summary>
+    /// <summary>A shader and a bag of named colours, floats and texture offsets.</summary>
     public class Material : Object
     {
         public Shader shader;
         internal Renderer owner; // the renderer that made this copy for itself
         readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
         readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 
         public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
@@ -31,12 +30,10 @@ namespace UnityEngine
             shader = source.shader;
             colors = new Dictionary<string, Color>(source.colors);
             floats = new Dictionary<string, float>(source.floats);
-            textures = new Dictionary<string, Texture>(source.textures);
             offsets = new Dictionary<string, Vector2>(source.offsets);
         }
 
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
 
         // A colour never set reads as white, a float as 0.
@@ -44,12 +41,8 @@ namespace UnityEngine
         public void SetColor(string name, Color value) => colors[name] = value;
         public float GetFloat(string name) => floats.TryGetValue(name, out float f) ? f : 0;
         public void SetFloat(string name, float value) => floats[name] = value;
-        public Texture GetTexture(string name) => textures.TryGetValue(name, out Texture t) ? t : null;
-        public void SetTexture(string name, Texture value) => textures[name] = value;
         public Vector2 GetTextureOffset(string name) => offsets.TryGetValue(name, out Vector2 o) ? o : Vector2.zero;
         public void SetTextureOffset(string name, Vector2 value) => offsets[name] = value;
-        public bool HasProperty(string name) =>
-            colors.ContainsKey(name) || floats.ContainsKey(name) || textures.ContainsKey(name) || offsets.ContainsKey(name);
     }
 
     public class Texture : Object
@@ -139,15 +132,11 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
-        public Color color = Color.white;
     }
 
     public class LineRenderer : Renderer
     {
         Vector3[] points = new Vector3[2];
-        public int positionCount { get => points.Length; set => Array.Resize(ref points, value); }
-        public void SetPosition(int index, Vector3 position) => points[index] = position;
-        public Vector3 GetPosition(int index) => points[index];
         public void SetPositions(Vector3[] positions)
         {
             var copy = (Vector3[])points.Clone();
@@ -158,14 +147,10 @@ namespace UnityEngine
 
     public class Light : Behaviour
     {
-        public float intensity = 1, range = 10;
-        public Color color = Color.white;
+        public float intensity = 1;
     }
 
-    public class Camera : Behaviour
-    {
-        public float fieldOfView = 60;
-    }
+    public class Camera : Behaviour { }
 
     public class ParticleSystem : Component
     {
@@ -178,6 +163,5 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         public string text = "";
-        public Color color = Color.white;
     }
 }

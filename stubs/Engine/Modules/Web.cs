@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value));
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
     }
 
     /// <summary>
@@ -19,7 +18,7 @@ namespace UnityEngine
     /// a coroutine yielding it waits until the answer is in. The host's frames run faster than real
     /// time, so the frame that checks a loading request waits for its answer (10 s at most).
     /// </summary>
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         static readonly HttpClient client = new HttpClient();
         readonly Task<(byte[] bytes, string error)> request;
@@ -49,17 +48,6 @@ namespace UnityEngine
         public string text => Encoding.UTF8.GetString(bytes);
         public string error => isDone ? request.Result.error : null;
 
-        public Texture2D texture
-        {
-            get
-            {
-                var t = new Texture2D(2, 2);
-                t.LoadImage(bytes);
-                return t;
-            }
-        }
         public void LoadImageIntoTexture(Texture2D tex) => tex.LoadImage(bytes);
-
-        public void Dispose() { }
     }
 }
