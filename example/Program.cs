@@ -3,7 +3,6 @@ using System;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 static class Program
 {
@@ -19,7 +18,7 @@ static class Program
         // The same run for the same input.
         UnityEngine.Random.InitState(1);
         Scenes.Register();
-        SceneManager.LoadScene(start);
+        Scenes.Load(start);
 
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -45,7 +44,7 @@ static class Program
                     case "aim": Scenes.Aim(Number(words[0]), Number(words[1])); break;
                     case "type": Scenes.Type(rest); break;
                     case "wait": Engine.Run(Number(rest)); break;
-                    case "scene": SceneManager.LoadScene(SceneName(rest)); break;
+                    case "scene": Scenes.Load(SceneName(rest)); break;
                     case "show": foreach (string s in Scenes.Show()) Console.WriteLine(s); break;
                     default: Console.WriteLine("unknown command: " + line); break;
                 }

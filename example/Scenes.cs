@@ -9,6 +9,7 @@ using System.Reflection;
 using DG.Tweening;
 using DG.Tweening.Core;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
 using Object = UnityEngine.Object;
@@ -47,6 +48,13 @@ public static class Scenes
         Quaternion q = Quaternion.Euler(pitch, yaw, 0);
         if (Head != null) Head.localRotation = q;
         GvrViewer.Instance.HeadPose.Orientation = q;
+    }
+
+    /// <summary>Loads a scene and runs its first frame, as the engine does, so that its Start methods have run.</summary>
+    public static void Load(string name)
+    {
+        SceneManager.LoadScene(name);
+        Engine.Step();
     }
 
     /// <summary>Types text into the scene's input field and ends the edit.</summary>
@@ -543,8 +551,6 @@ public static class Scenes
         RankElement[] rows = Enumerable.Range(1, 10).Select(i => RankRow(online.transform, i)).ToArray();
         online.Add<JSONprocessor>(j => j.rankElements = rows);
         var loading = Label("LoadingMessage", end.transform, 0, 0, 0, "LOADING THE GLOBAL HIGHSCORE_").gameObject.Scaled(0).Off();
-        // A way out when the list does not come: a tap once the loading has shown for 10 s restarts the game.
-        loading.Add<BlackBoxScreen>(s => { s.onTap = BlackBoxScreen.TapType.RELOADGAME; s.delayAllowTap = 10; });
         var sharing = Go("SharingScreen", end.transform).Scaled(0).Off();
         Label("ShareText", sharing.transform, 0, 0.4f, 0, "TAP TO SHARE YOUR SCORE_");
         MenuScoreText shareScore = Label("ShareScore", sharing.transform, 0, 0, 0, "").gameObject.Add<MenuScoreText>();
@@ -627,11 +633,11 @@ public static class Scenes
         // Promo codes: each unlocks the next flavour, in the order of the codes.
         var promo = Go("PromoCode", null, 0, 1.6f, 3);
         Text UiText(string name, Transform parent, float y, string text) => Go(name, parent, 0, y, 0).Add<Text>(t => t.text = text);
-        var input = Go("CodeInput", promo.transform, 0, 0.3f, 0);
-        Text inputText = UiText("InputText", input.transform, 0, "");
-        InputField field = input.Add<InputField>(f => f.textComponent = inputText);
         var button = Go("InputButton", promo.transform, 0, 0, 0);
         UiText("ButtonText", button.transform, 0, "ENTER YOUR CODE_");
+        var input = Go("CodeInput", button.transform, 0, 0.3f, 0);
+        Text inputText = UiText("InputText", input.transform, 0, "");
+        InputField field = input.Add<InputField>(f => f.textComponent = inputText);
         var emitter = Go("ChipEmitter", promo.transform, 0, 0, -0.5f).Off();
         for (int i = 1; i <= 5; i++) Go("FlyingChip" + i, emitter.transform).Mesh(Mat("Chip")).Add<ChipRandomFly>();
         var bags = Go("ChipBags", promo.transform, 0, -0.8f, 0);

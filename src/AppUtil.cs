@@ -58,9 +58,7 @@ public class AppUtil
             // blocks from overflowing 32 bits.
             long blockSize = metrics.Call<int>("getBlockSize");
             long availableBlocks = metrics.Call<int>("getAvailableBlocks");
-            // Bytes divided by 1024 give kilobytes, not megabytes: 4096-byte blocks times 1000
-            // blocks gives 4000.
-            long diskAvailable = blockSize * availableBlocks / 1024;
+            long diskAvailable = blockSize * availableBlocks / 1024 / 1024;
             // Masking keeps the low 32 bits, so very large values wrap when cast to int.
             freeMB = (int)(diskAvailable & 0xFFFFFFFFL);
 

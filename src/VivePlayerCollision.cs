@@ -49,6 +49,7 @@ using UnityEngine;
         {
             // Switching layers marks the player as dead for whatever filters on these layers.
             gameObject.layer = LayerMask.NameToLayer("playerDead");
+            rigidBody.isKinematic = false;
             rigidBody.useGravity = true;
             facePunchEffect.HitEffect(1f);
             rigidBody.constraints = RigidbodyConstraints.None;

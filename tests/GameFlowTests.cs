@@ -165,7 +165,7 @@ public class GameFlowTests : GameTest
     public void ThePortraitScreenFollowsTheRollAndLeaves(float roll, ScreenOrientation seen)
     {
         GvrViewer.Instance.HeadPose.Orientation = Quaternion.Euler(0, 0, roll);
-        Start(Scenes.SwitchToPortrait);
+        SceneManager.LoadScene(Scenes.SwitchToPortrait);   // built, its first frame not yet run
         var recognition = One<OrientationChangeRecognition>();
         Engine.Step();
         Assert.Equal(seen, recognition.orientation);

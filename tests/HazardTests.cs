@@ -17,6 +17,7 @@ public class HazardTests : GameTest
         for (int i = 0; i < steps; i++) Key(key);
         Wait(after);
         Assert.Contains("WORLD (hit)", Line("rig: "));
+        Assert.True(RigAt.y < -0.5f, hazard);   // thrown off the ride
         Assert.True(Scenes.Head.GetComponent<BlurOptimized>().enabled, hazard);
         Wait(5);
         var lines = Show();

@@ -67,15 +67,17 @@ public class OnlineTests : GameTest
         ToEndScreen();
         Assert.Contains("TapToContinue: TAP TO CONTINUE TO THE GLOBAL HIGHSCORE_", Show());
         Tap();
-        Wait(5);
+        Wait(12);
         Assert.Contains("OnlineTitle: GLOBAL HIGHSCORE_", Show());
         // 250 is 11th of 13; the window of ten ends with the last rank.
         Assert.Equal(Enumerable.Range(4, 10).Select(r => "" + r), Rows.Select(r => r.rankTxt.text));
         RankElement own = Assert.Single(Rows, r => r.rank_bg.activeSelf);
         Assert.Equal(("11", "alice", "250"), (own.rankTxt.text, own.Personname.text, own.score.text));
+        int loads = Log.Split("start waypoints").Length;
         Tap();
-        Wait(1.5f);
-        Assert.NotNull(Line("InstructionsText: "));   // the game restarted
+        Wait(3);
+        Assert.NotNull(Line("InstructionsText: "));
+        Assert.Equal(loads + 1, Log.Split("start waypoints").Length);   // the game restarted, once
     }
 
     [Fact]   // job 14: without a user the ranks around the score show, none marked

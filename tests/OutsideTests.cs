@@ -44,13 +44,12 @@ public class OutsideTests : GameTest
     public void APromoCodeUnlocksTheNextGamesFlavour()
     {
         Start(Scenes.Outside);
-        Wait(1);
         Type("COOL");
         var lines = Show();
         Assert.Contains("Feedback: COOL UNLOCKED_", lines);
         Assert.Contains("ContinueButton: PLAY GAME_", lines);
         Assert.Equal("COOL", Find<Image>("FlavourSprite").sprite.name);
-        Assert.Null(GameObject.Find("InputButton"));   // no more codes
+        Assert.Null(One<InputField>());   // no more codes: the field went with its button
         Vector3 bag = GameObject.Find("Bag1").transform.localPosition;
         Wait(0.5f);
         Assert.True(GameObject.Find("Bag1").transform.localPosition.y > bag.y);   // the bags jump
@@ -136,8 +135,7 @@ public class OutsideTests : GameTest
         finally { Directory.SetCurrentDirectory(here); }
         var drive = new DriveInfo(Data);
         Assert.Equal(drive.TotalSize / (1024 * 1024), AppUtil.totalDiskSpace);
-        // StatFs: block size times available blocks, over 1024.
-        Assert.InRange(AppUtil.freeDiskSpace, drive.AvailableFreeSpace / 1024 - 10240, drive.AvailableFreeSpace / 1024 + 10240);
+        Assert.InRange(AppUtil.freeDiskSpace, drive.AvailableFreeSpace / (1024 * 1024) - 10, drive.AvailableFreeSpace / (1024 * 1024) + 10);
         AppUtil.ShowAlert("Storage", "Not enough space", "OK", "Cancel");
         Assert.Contains("[Alert] Storage: Not enough space [OK] [Cancel]", Log);
     }

@@ -41,22 +41,21 @@ public class RulesTests : GameTest
     [Fact]   // PromoCodeProcessor: each code unlocks its flavour with its sprite and comment; no match or no code gets the last comment
     public void CodesMapToFlavoursAndOthersGetTheLastComment()
     {
-        Start(Scenes.Outside);
-        Wait(1);
         string Feedback() => Line("Feedback: ");
         foreach (var flavour in new[] { Config.DORITOSUNLOCK.CHEESE, Config.DORITOSUNLOCK.COOL, Config.DORITOSUNLOCK.PAPRIKA, Config.DORITOSUNLOCK.PEPPER })
         {
+            Start(Scenes.Outside);
             Type(flavour.ToString());
             Assert.Equal(flavour, Config.DoritosUnlock);
             Assert.Equal("Feedback: " + flavour + " UNLOCKED_", Feedback());
             Assert.Equal(flavour.ToString(), Find<UnityEngine.UI.Image>("FlavourSprite").sprite.name);
         }
+        Start(Scenes.Outside);
         Type("");
         Assert.Equal("Feedback: THIS CODE IS NOT VALID_", Feedback());
-        Type("COOL");
         Type("cool");
         Assert.Equal("Feedback: THIS CODE IS NOT VALID_", Feedback());
-        Assert.Equal(Config.DORITOSUNLOCK.COOL, Config.DoritosUnlock);
+        Assert.Equal(Config.DORITOSUNLOCK.PEPPER, Config.DoritosUnlock);
     }
 
     [Theory]   // ObjectPool: the bullet prefab of the unlocked flavour (paprika takes the regular one)

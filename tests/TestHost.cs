@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 // The engine is static: one test at a time.
@@ -42,7 +41,7 @@ public abstract class GameTest : IDisposable
     }
 
     // ---- the start's commands ----
-    protected static void Start(string scene = Scenes.Game) => SceneManager.LoadScene(scene);
+    protected static void Start(string scene = Scenes.Game) => Scenes.Load(scene);
     protected static void Tap() { Engine.Tap(); Engine.Step(); }
     protected static void Key(KeyCode key) { Engine.PressKey(key); Engine.Step(); Engine.Step(); }
     protected static void Wait(float seconds) => Engine.Run(seconds);
