@@ -441,6 +441,7 @@ public static class Scenes
         var targets = Go("Targets", level.transform);
         var targetSensor = Go("TargetSensor", targets.transform, 0, 1.8f, 6);
         targetSensor.Sphere(4, true);
+        targetSensor.Add<TargetSensor>();
         for (int i = 0; i < 3; i++)
         {
             var target = Go("Target" + (i + 1), targetSensor.transform, 2 * i - 2, i == 1 ? 1.2f : 0.5f, 8).Tagged("Target");
@@ -450,8 +451,6 @@ public static class Scenes
             target.Add<Targethit>(t => t.targetHitColor = Color.green);
             Go("Bullseye", target.transform, 0, 0, -0.1f).Mesh().Add<TargetBehavior>();
         }
-        // After its targets, so they take their base colours before the sensor's Reset first writes them back.
-        targetSensor.Add<TargetSensor>();
         level.Add<TargetSensorController>(c => c.sensorGroup = targets);
 
         ObjectPool chips = Go("ChipPool", level.transform).Add<ObjectPool>(p =>

@@ -19,10 +19,12 @@ public class BlackBoxScreen : MonoBehaviour {
 		
 	}
     /// <summary>
-    /// Each enable locks input again so a tap carried over from the previous screen is not taken.
+    /// Each enable locks input again so a tap carried over from the previous screen is not taken,
+    /// and re-arms a Tap button last released while taps were not taken.
     /// </summary>
     void OnEnable() {
         _allowTap = false;
+        _tapped = false;
         Invoke("AllowTap", delayAllowTap);
 
     }

@@ -81,11 +81,11 @@ public class Bullet : Bullet_Abstract {
             GetComponent<SphereCollider>().enabled = false;
             GetComponent<Rigidbody>().velocity = Vector3.zero;
             GetComponent<Rigidbody>().isKinematic = true;
-            // Random index from 0 to Length minus 1, since Random.value lies between 0 and 1.
-            source.clip = hitClips[(int)Mathf.Floor(UnityEngine.Random.value * hitClips.Length)];
+            // Random index from 0 to Length minus 1.
+            source.clip = hitClips[UnityEngine.Random.Range(0, hitClips.Length)];
         }
         else {
-            source.clip = missClips[(int)Mathf.Floor(UnityEngine.Random.value * missClips.Length)];
+            source.clip = missClips[UnityEngine.Random.Range(0, missClips.Length)];
         }
 
         // First collision hides the balls, fades trails and replaces the lifetime timer with a one
@@ -153,7 +153,7 @@ public class Bullet : Bullet_Abstract {
         rotatorTween.Kill();
         cleanupTween.Kill();
 
-        trailLeft.material.DOFade(255f, "_TintColor", 0f);
-        trailRight.material.DOFade(255f, "_TintColor", 0f);
+        trailLeft.material.DOFade(1f, "_TintColor", 0f);
+        trailRight.material.DOFade(1f, "_TintColor", 0f);
 	}
 }

@@ -36,7 +36,7 @@ public class CameraSwitcher : MonoBehaviour
 		// last view.
 		if( index < 0 )
 				index = cams.Length - 1;
-		  NextCam(false);
+		  NextCam(true);
 		}
 		
 		if( currentPath != null )

@@ -169,7 +169,7 @@ public class FacePunch : MonoBehaviour
 
         overlay.enabled = true;
         DOTween.Kill("fade"); //kill any previous tweens.
-        DOTween.To(() => overlay.intensity, x => overlay.intensity = x, 0, 0.5f).SetEase(Ease.OutExpo).SetId("fade");
-        DOVirtual.DelayedCall(0.5f, () => { overlay.enabled = false; });
+        DOTween.To(() => overlay.intensity, x => overlay.intensity = x, 0, duration).SetEase(Ease.OutExpo).SetId("fade");
+        DOVirtual.DelayedCall(duration, () => { overlay.enabled = false; });
     }
 }

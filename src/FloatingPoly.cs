@@ -25,8 +25,8 @@ public class FloatingPoly : MonoBehaviour {
 	void Start () {
         if (sprites.Length > 0)
         {
-            // Floor of value times length picks a random index in range.
-            GetComponent<SpriteRenderer>().sprite = sprites[(int)Mathf.Floor(Random.value * sprites.Length)];
+            // Picks a random index in range.
+            GetComponent<SpriteRenderer>().sprite = sprites[Random.Range(0, sprites.Length)];
         }
 		
 		basepos = transform.localPosition;

@@ -97,7 +97,7 @@ public class Gun : MonoBehaviour
 
     private void ShootBullet(Quaternion dir)
     {
-        audioSource.clip = fireClips[(int)Mathf.Floor(Random.value * fireClips.Length)];
+        audioSource.clip = fireClips[Random.Range(0, fireClips.Length)];
         audioSource.Play();
 
         GameObject bull = bulletPool.GetPooledObject();
@@ -117,13 +117,13 @@ public class Gun : MonoBehaviour
                 OnGunFired(bull.GetComponent<Bullet_Abstract>());
             gunAnimation.Fire();
 
-            // Charge tweens back to 1 over rechargeTime; it is never restored if the pool is
-            // empty.
+            // Charge tweens back to 1 over rechargeTime; with the pool empty it is restored at once.
             DOTween.To(() => { return charged; }, x => { charged = x; }, 1, rechargeTime);
         }
         else
         {
             Debug.Log("NO BULLET");
+            charged = 1;
         }
     }
 

@@ -20,7 +20,8 @@ public class MenuScoreText : MonoBehaviour {
         // made mid-tween jumps.
         _animatedScore = _score;
         _score = score;
-        DOTween.To(()=>_animatedScore, x=> _animatedScore = x, _score, duration).SetDelay(delay).SetEase(Ease.Linear).SetId("scoreTween").OnUpdate(UpdateScoreTween);
+        this.DOKill();
+        DOTween.To(()=>_animatedScore, x=> _animatedScore = x, _score, duration).SetDelay(delay).SetEase(Ease.Linear).SetId("scoreTween").SetTarget(this).OnUpdate(UpdateScoreTween);
     }
 
     void Start()

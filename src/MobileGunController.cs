@@ -24,7 +24,7 @@ public class MobileGunController : MonoBehaviour {
         // A held Tap fires once until released, while each mouse click always fires.
         if((Input.GetButton("Tap") && !_tapped) || Input.GetMouseButtonDown(0))
         {
-            _tapped = true;
+            _tapped = Input.GetButton("Tap");
             // Shots alternate left, right, left; fireIndex steps 0, 1, 0.
             if(fireIndex==0){
                 // The 90 degree X turn tilts the hand parent's forward to the barrel direction.

@@ -11,9 +11,8 @@ public class MonsterBody : MonoBehaviour {
     public void PlayAttackSwipe()
     {
         attackSwipeSource.volume = 1f;
-        // Random.value can return 1, giving an index equal to Length, so a clip array must not be
-        // empty.
-        attackSwipeSource.clip = attackSwipeClips[(int)Mathf.Floor(Random.value * attackSwipeClips.Length)];
+        // A clip array must not be empty.
+        attackSwipeSource.clip = attackSwipeClips[Random.Range(0, attackSwipeClips.Length)];
         attackSwipeSource.Play();
     }
 
@@ -21,13 +20,13 @@ public class MonsterBody : MonoBehaviour {
     {
         // Walk plays at 0.75 volume, run at full; both draw from the same clips.
         footstepSource.volume = .75f;
-        footstepSource.clip = footstepClips[(int)Mathf.Floor(Random.value * footstepClips.Length)];
+        footstepSource.clip = footstepClips[Random.Range(0, footstepClips.Length)];
         footstepSource.Play();
     }
     public void PlayFootStepRun()
     {
         footstepSource.volume = 1f;
-        footstepSource.clip = footstepClips[(int)Mathf.Floor(Random.value * footstepClips.Length)];
+        footstepSource.clip = footstepClips[Random.Range(0, footstepClips.Length)];
         footstepSource.Play();
     }
 	// Use this for initialization

@@ -163,9 +163,7 @@ public class MonsterBrain : MonoBehaviour
 
     public void PlayFootStep()
     {     
-        // Random.value lies in [0,1], so Floor(value * length) can equal length when value is
-        // exactly 1; with 4 clips that gives index 4.
-        footstepSource.clip = footstepClips[(int)Mathf.Floor(UnityEngine.Random.value * footstepClips.Length)];
+        footstepSource.clip = footstepClips[UnityEngine.Random.Range(0, footstepClips.Length)];
         footstepSource.Play();
     }
 
@@ -272,7 +270,7 @@ public class MonsterBrain : MonoBehaviour
             case MonsterState.CHARGING:
                 nav.enabled = true;
                 chargeStalledTimer = 0f;
-                audioSource.clip = spotClips[(int)Mathf.Floor(UnityEngine.Random.value * spotClips.Length)];
+                audioSource.clip = spotClips[UnityEngine.Random.Range(0, spotClips.Length)];
                 audioSource.Play();
                 animator.SetTrigger("run");
              
@@ -280,7 +278,7 @@ public class MonsterBrain : MonoBehaviour
 
             case MonsterState.DIEING:
                 {
-                    audioSource.clip = deathClips[(int)Mathf.Floor(UnityEngine.Random.value * deathClips.Length)];
+                    audioSource.clip = deathClips[UnityEngine.Random.Range(0, deathClips.Length)];
                     audioSource.Play();
                     nav.enabled = false;
                     GetComponent<CapsuleCollider>().enabled = false;
@@ -370,7 +368,7 @@ public class MonsterBrain : MonoBehaviour
 
     /// <summary>
     /// The player reference is refreshed every frame because the active camera rig can change or
-    /// disappear; with none the monster falls back to WAITING.
+    /// disappear; with none the monster falls back to WAITING, unless it is dying.
     /// </summary>
     private void Update()
     {
@@ -380,7 +378,8 @@ public class MonsterBrain : MonoBehaviour
         playerInSight = false;
         if (player == null)
         {
-            SwitchToState(MonsterState.WAITING);
+            if (myState != MonsterState.DIEING)
+                SwitchToState(MonsterState.WAITING);
         }
         else
         {
@@ -442,7 +441,7 @@ public class MonsterBrain : MonoBehaviour
                     striking = true;
                     if (UnityEngine.Random.value < 0.2)
                     {
-                        audioSource.clip = attackClips[(int)Mathf.Floor(UnityEngine.Random.value * attackClips.Length)];
+                        audioSource.clip = attackClips[UnityEngine.Random.Range(0, attackClips.Length)];
                         audioSource.Play();
                     }
                 }
@@ -474,7 +473,7 @@ public class MonsterBrain : MonoBehaviour
             waitingSoundTimer += Time.deltaTime;
             if (waitingSoundTimer > waitingNextSoundDelay)
             {
-                audioSource.clip = idleClips[(int)Mathf.Floor(UnityEngine.Random.value * idleClips.Length)];
+                audioSource.clip = idleClips[UnityEngine.Random.Range(0, idleClips.Length)];
                 audioSource.Play();
                 waitingSoundTimer = 0f;
                 // The next idle sound comes after 5 to 10 seconds.

@@ -30,7 +30,8 @@ public class MonsterEffect_AnimationSpeed : MonsterEffect_Absctract {
 
     public override void Reset()
     {
-                    
+        CancelInvoke("ChangeAnimSpeed");
+        this.DOKill();
         anim.speed = (normalSpeed);
     }
 
@@ -39,7 +40,7 @@ public class MonsterEffect_AnimationSpeed : MonsterEffect_Absctract {
         // When changeDuration is 0 the speed jumps straight to otherSpeed; otherwise OutExpo
         // front-loads the change.
         DOTween.To(() => anim.speed, x => anim.speed = x, otherSpeed, changeDuration)
-        .SetEase(Ease.OutExpo);
+        .SetEase(Ease.OutExpo).SetTarget(this);
     }
 
 }

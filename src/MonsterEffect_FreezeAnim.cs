@@ -21,7 +21,8 @@ public class MonsterEffect_FreezeAnim : MonsterEffect_Absctract {
 
     public override void Reset()
     {
-                    
+        CancelInvoke("Freeze");
+        this.DOKill();
         DOTween.To(() => anim.speed, x => anim.speed = x, 1, 0);
     }
 
@@ -29,7 +30,7 @@ public class MonsterEffect_FreezeAnim : MonsterEffect_Absctract {
     {
         // Speed eases to zero over two seconds; OutExpo puts most of the slowdown early.
         DOTween.To(() => anim.speed, x => anim.speed = x, 0, 2)
-        .SetEase(Ease.OutExpo);
+        .SetEase(Ease.OutExpo).SetTarget(this);
     }
 
 }

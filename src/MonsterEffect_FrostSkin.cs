@@ -24,6 +24,8 @@ public class MonsterEffect_FrostSkin : MonsterEffect_Absctract
     }
     public override void Reset()
     {
+        CancelInvoke("FreezeSkin");
+        frostMat.DOKill();
         frostMat.DOFloat(1f, "_Cutoff", 0f);
     }
 

@@ -27,6 +27,8 @@ public class MonsterEffect_GrowObject : MonsterEffect_Absctract
     }
     public override void Reset()
     {
+        CancelInvoke("Grow");
+        targetObject.DOKill();
         targetObject.localScale = smallScale;
     }
 

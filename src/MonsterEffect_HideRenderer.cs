@@ -22,7 +22,7 @@ public class MonsterEffect_HideRenderer : MonsterEffect_Absctract {
 
     public override void Reset()
     {
-                    
+        StopAllCoroutines();
         rend.enabled = true;
     }
     

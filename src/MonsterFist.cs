@@ -32,14 +32,14 @@ public class MonsterFist : MonoBehaviour
     }
 
     /// <summary>
-    /// Calling again restarts the window, but the earlier delayed call is not tied to this object,
-    /// so it can still close the collider early.
+    /// Calling again restarts the window; the earlier delayed call is tied to this object, so it is
+    /// killed first.
     /// </summary>
     public void EnableColliderForDuration(float duration)
     {
         collider.enabled = true;
         this.DOKill();
-        DOVirtual.DelayedCall(duration, DisableCollider);
+        DOVirtual.DelayedCall(duration, DisableCollider).SetTarget(this);
     }
 
     /// <summary>

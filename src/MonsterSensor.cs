@@ -52,11 +52,12 @@ public class MonsterSensor : MonoBehaviour
     }
 
     /// <summary>
-    /// Stops spawners immediately; a pending EndSpawn call still runs later and only clears
-    /// autoSpawn again.
+    /// Stops spawners immediately and drops a pending EndSpawn call, so it cannot cut short the
+    /// next spawn window.
     /// </summary>
     public void Stop()
     {
+        DOTween.Kill("endSpawn");
         foreach (MonsterSpawner m in spawners)
         {
             m.autoSpawn = false;

@@ -37,6 +37,7 @@ public class OculusHandlerSingleton : MonoBehaviour {
             Destroy(gameObject);
             return;
         }
+        _instance = this;
         Init();
 	}
 
@@ -80,12 +81,13 @@ public class OculusHandlerSingleton : MonoBehaviour {
 
     public Dictionary<string, string> GetUserData()
     {
-        // GetUser can still return null here, so the following field reads can throw until SetData
-        // has run.
+        // GetUser can still return null here; until SetData has run there is no data to give.
         if(_user == null)
         {
             _user = this.GetUser();
         }
+        if(_user == null)
+            return null;
 
         Dictionary<string, string> userData = new Dictionary<string, string>();
         userData.Add("id", _user.ID.ToString());
@@ -101,7 +103,7 @@ public class OculusHandlerSingleton : MonoBehaviour {
         {
             _user = this.GetUser();
         }
-		return _user.OculusID;
+		return _user?.OculusID;
     }
 
     public string GetUserID()
@@ -111,7 +113,7 @@ public class OculusHandlerSingleton : MonoBehaviour {
             _user = this.GetUser();
         }
 
-        return _user.ID.ToString();
+        return _user?.ID.ToString();
     }
 
     public string GetUserProfilePictureURL()
@@ -120,7 +122,7 @@ public class OculusHandlerSingleton : MonoBehaviour {
         {
             _user = this.GetUser();
         }
-        return _user.ImageURL.ToString();
+        return _user?.ImageURL.ToString();
     }
 
     public void SetData(Message msg)

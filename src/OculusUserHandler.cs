@@ -28,6 +28,7 @@ public class OculusUserHandler : MonoBehaviour {
 				tMesh.text = "Searching for friends";
 				string html = "You are: \n";
 				Users.GetLoggedInUser().OnComplete((Message m) => {
+					if(m.IsError) return;
 					html += m.GetUser().ID + "\n" + m.GetUser().OculusID + "\n" + m.GetUser().ImageURL;
 					tMesh.text = html;
 				});

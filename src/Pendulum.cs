@@ -30,7 +30,7 @@ public class Pendulum : MonoBehaviour {
 			duration).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo).SetDelay(delay);
 		// After the start delay the sound alternates left and right each swing, rescheduled every
 		// duration seconds.
-		DOVirtual.DelayedCall(delay, PlaySound, true);
+		DOVirtual.DelayedCall(delay, PlaySound, true).SetTarget(this);
 	}
 
 	void PlaySound() {
@@ -41,6 +41,10 @@ public class Pendulum : MonoBehaviour {
 			audio.clip = rightClip;
 		}
 		audio.Play ();
-		DOVirtual.DelayedCall(duration, PlaySound, true);
+		DOVirtual.DelayedCall(duration, PlaySound, true).SetTarget(this);
+	}
+
+	void OnDestroy() {
+		this.DOKill();
 	}
 }

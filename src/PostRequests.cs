@@ -41,6 +41,7 @@ public class PostRequests : MonoBehaviour
 
     void Awake()
     {
+        _instance = this;
         if (Config.Platform == Config.PLATFORM.CARDBOARD)
         {
             version = "facebook";
@@ -56,7 +57,7 @@ public class PostRequests : MonoBehaviour
         Debug.Log("Trying to register:" + id + " " + _name);
         this.Id = id;
 
-        string JSONString = "{'version': '" + version + "', 'social_id': '" + id + "', 'name': '" + _name + "', 'image_url': '" + _imageUrl + "',";
+        string JSONString = "{'version': '" + version + "', 'social_id': '" + id + "', 'name': '" + jsonEscape(_name) + "', 'image_url': '" + jsonEscape(_imageUrl) + "',";
         JSONString += "'sha1_key':'" + getHashString(this.version + id + _name + _imageUrl) + "'}";
 
         Debug.Log("JSON string to upload is" + JSONString);
@@ -105,6 +106,12 @@ public class PostRequests : MonoBehaviour
     {
         byte[] bytes = System.Text.Encoding.UTF8.GetBytes(json);
         return Convert.ToBase64String(bytes); //we have to keep the urlsafe regex in mind
+    }
+
+    // A quote or backslash in a value is escaped, so it stays inside its quoted field.
+    string jsonEscape(string text)
+    {
+        return text.Replace("\\", "\\\\").Replace("'", "\\'").Replace("\"", "\\\"");
     }
 
     public byte[] getHashCode(string data)

@@ -56,6 +56,7 @@ public class RankElement : MonoBehaviour
             Texture2D texture = new Texture2D(1, 1);
             www.LoadImageIntoTexture(texture);
             facebookImage.GetComponent<RawImage>().texture = texture;
+            www.Dispose();
         }
 
     }

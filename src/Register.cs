@@ -1,4 +1,5 @@
 using UnityEngine;
+using DG.Tweening;
 
 public class Register : MonoBehaviour
 {
@@ -20,9 +21,14 @@ public class Register : MonoBehaviour
             else if (OculusHandlerSingleton.Instance.hasUser && (Application.internetReachability == NetworkReachability.NotReachable))
             {
                 Debug.Log("User is logged in but the internet could not be reached. Trying again in 15 seconds");
-                DG.Tweening.DOVirtual.DelayedCall(15, Registertry);
+                DG.Tweening.DOVirtual.DelayedCall(15, Registertry).SetTarget(this);
             }
         }
 
+    }
+
+    void OnDestroy()
+    {
+        DG.Tweening.DOTween.Kill(this);
     }
 }

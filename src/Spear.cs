@@ -57,7 +57,7 @@ public class Spear : MonoBehaviour {
 				.SetEase(Ease.OutExpo);
 		// Schedule retraction unless the spike is a single stab that stays out.
 		if(!doOnce||returnHome)
-			DOVirtual.DelayedCall(dur+OUT_WAIT,SpikeIn).SetId(gameObject.name);
+			DOVirtual.DelayedCall(dur+OUT_WAIT,SpikeIn).SetId(gameObject.name).SetTarget(this);
 		
 	}
 	
@@ -68,15 +68,19 @@ public class Spear : MonoBehaviour {
 			.SetId(instanceId);
 		
 		audio.volume = 0.6f*volumeFactor;
-		audio.PlayOneShot(spikeRetractSounds[(int)Mathf.Floor(UnityEngine.Random.value*spikeRetractSounds.Length)]);
+		audio.PlayOneShot(spikeRetractSounds[UnityEngine.Random.Range(0, spikeRetractSounds.Length)]);
 		// Without returnHome the spike keeps cycling out and in.
 		if(!returnHome)
-			DOVirtual.DelayedCall(dur+IN_WAIT,SpikeOut).SetId(gameObject.name);
+			DOVirtual.DelayedCall(dur+IN_WAIT,SpikeOut).SetId(gameObject.name).SetTarget(this);
+	}
+
+	void OnDestroy(){
+		this.DOKill();
 	}
 
 	void PlayStabSound(){
 		audio.volume = 1*volumeFactor;
-		audio.PlayOneShot(spikeStabSound[(int)Mathf.Floor(UnityEngine.Random.value*spikeStabSound.Length)]);
+		audio.PlayOneShot(spikeStabSound[UnityEngine.Random.Range(0, spikeStabSound.Length)]);
 	}
 	void OnCollisionEnter(Collision col)
 	{
@@ -87,6 +91,7 @@ public class Spear : MonoBehaviour {
 			{
 				// Report the contact point to the player's OnHitSpear handler.
 				contact.otherCollider.gameObject.SendMessage("OnHitSpear",contact.point);
+				break;
 			}
 		}
 	}

@@ -25,7 +25,7 @@ public class SpearSensor : MonoBehaviour {
 	}
 
 	// Use this for initialization
-	void Start () {
+	void Awake () {
 		spears = GetComponentsInChildren<Spear>();
 		// Put every spike in its hidden position before the first trigger.
 		Reset();

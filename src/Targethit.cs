@@ -33,7 +33,7 @@ public class Targethit : MonoBehaviour {
 	
 	}
 	
-	void Start(){
+	void Awake(){
 		// Expects at least three materials: 0 has _Color, 1 and 2 have _TintColor.
 		baseColor = GetComponent<Renderer>().materials[0].GetColor("_Color");
 		Debug.Log("numMaterials: "+GetComponent<Renderer>().materials.Length);
@@ -81,7 +81,7 @@ public class Targethit : MonoBehaviour {
 
 		// Start at zero scale; Show grows the target back to baseScale.
 		transform.localScale = Vector3.zero;
-		transform.rotation = baseRot;
+		transform.localRotation = baseRot;
 		
 		GetComponent<MeshCollider>().enabled = true;
 	}

@@ -102,7 +102,12 @@ public class VRButtonHandler : MonoBehaviour
             }
         // Rechecks every 2 seconds for the life of this object, so the status text follows
         // connection changes.
-        DOVirtual.DelayedCall(2, CheckInternetStatus);
+        DOVirtual.DelayedCall(2, CheckInternetStatus).SetTarget(this);
+        }
+
+    void OnDestroy()
+        {
+        this.DOKill();
         }
 
     void ResetScene()

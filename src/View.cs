@@ -49,7 +49,7 @@ public class View : MonoBehaviour {
 
     }
 
-    public void Start()
+    public void Awake()
     {
         DOTweenAnimation[] animations = GetComponents<DOTweenAnimation>();
 

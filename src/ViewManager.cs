@@ -34,12 +34,14 @@ public class ViewManager : MonoBehaviour {
 	{
 
 		// Stored before the state check so a hide asked for mid-show is replayed by the show
-		// completion.
+		// completion; when already hidden the hide completes at once, loading a requested scene.
 		_requestedState = ViewState.IS_HIDDEN;
 
 		if (_viewState == ViewState.IN_TRANSITION || _viewState == ViewState.IS_HIDDEN) {
 
 			Debug.Log ("hide aborted due state :" + _viewState + "     " + this.label);
+			if (_viewState == ViewState.IS_HIDDEN)
+				OnHideComplete ();
 			return;
 		}
 

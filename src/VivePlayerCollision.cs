@@ -126,9 +126,8 @@ using UnityEngine;
 
         private void PlayHitSound(AudioClip[] soundList)
         {
-            // Random.value can return 1, which would give an index one past the end; the list must
-            // also not be empty.
-            source.PlayOneShot(soundList[Mathf.FloorToInt(Random.value * soundList.Length)]);
+            // The list must not be empty.
+            source.PlayOneShot(soundList[Random.Range(0, soundList.Length)]);
         }
 
         public void OnFallSpin()

@@ -9,13 +9,14 @@ public class WallCollider : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Every contact with the player sends a hit, so one collision with several contacts applies
-	/// the hit more than once.
+	/// The first contact with the player sends the hit, once a collision however many contacts it
+	/// has.
 	/// </summary>
 	void OnCollisionEnter(Collision col) {
 		foreach (ContactPoint contact in col.contacts) {
 			if (contact.otherCollider.tag == "Player") {
 				contact.otherCollider.gameObject.SendMessage ("OnHitWall", contact.point);
+				break;
 			}
 		}
 	}	

@@ -37,7 +37,7 @@ public class WaypointSystem : MonoBehaviour {
 		Transform pickedPoint = waypoints[0];
 
 		foreach (Transform point in waypoints) {
-			if(point== avoid)
+			if(point== avoid || point == transform)
 				continue;
 
 			tDist = Vector3.Distance (from.position, point.position);
@@ -62,11 +62,12 @@ public class WaypointSystem : MonoBehaviour {
 			currentDist = Vector3.Distance(current.position, target.position); 
 		}
 
-		// Retries until the pick moves closer to the target and stays within maxDist; if none
-		// qualifies this never ends.
-		while(picked == current)
+		// Retries until the pick moves closer to the target and stays within maxDist; after ten
+		// tries per waypoint with none that qualifies, current is returned.
+		int tries = 0;
+		while(picked == current && tries++ < waypoints.Length * 10)
 		{
-			picked = waypoints[Mathf.FloorToInt(Random.value * waypoints.Length)];
+			picked = waypoints[Random.Range(1, waypoints.Length)];
 
 
 			// case there is a target

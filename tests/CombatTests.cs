@@ -87,6 +87,7 @@ public class CombatTests : GameTest
     {
         IntoSecondLevel(1.5f);
         Assert.InRange(Find<Targethit>("Target1").transform.localScale.x, 0.9f, 1.1f);   // popped up
+        Assert.Equal(Color.white, Find<Targethit>("Target1").GetComponent<Renderer>().materials[0].color);   // in its own colour
         Aim(-10, -5);
         Tap();
         Wait(0.3f);

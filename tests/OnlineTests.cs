@@ -59,11 +59,11 @@ public class OnlineTests : GameTest
     [Fact]   // job 14: a signed-in user with a new best registers and uploads; the ranks around it show, its own marked
     public void ASignedInNewBestIsUploadedAndRankedAmongOthers()
     {
-        Environment.SetEnvironmentVariable("GAME_OCULUS_USER", "42:alice");
+        Environment.SetEnvironmentVariable("GAME_OCULUS_USER", "42:o'neil");
         StartServer();
         Start();
         SeedPlayers(12);
-        Assert.Contains("Trying to register:42 alice", Log);   // at the start
+        Assert.Contains("Trying to register:42 o'neil", Log);   // at the start
         ToEndScreen();
         Assert.Contains("TapToContinue: TAP TO CONTINUE TO THE GLOBAL HIGHSCORE_", Show());
         Tap();
@@ -72,7 +72,7 @@ public class OnlineTests : GameTest
         // 250 is 11th of 13; the window of ten ends with the last rank.
         Assert.Equal(Enumerable.Range(4, 10).Select(r => "" + r), Rows.Select(r => r.rankTxt.text));
         RankElement own = Assert.Single(Rows, r => r.rank_bg.activeSelf);
-        Assert.Equal(("11", "alice", "250"), (own.rankTxt.text, own.Personname.text, own.score.text));
+        Assert.Equal(("11", "o'neil", "250"), (own.rankTxt.text, own.Personname.text, own.score.text));
         int loads = Log.Split("start waypoints").Length;
         Tap();
         Wait(3);
@@ -109,7 +109,7 @@ public class OnlineTests : GameTest
 
     static string Sha1(string fields) => Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(fields)));
 
-    [Theory]   // PostRequests: each request's text, signed with the SHA-1 of its fields, in base64
+    [Theory]   // PostRequests (one placed in the scene is the instance): each request's text, signed with the SHA-1 of its fields, in base64
     [InlineData(Config.PLATFORM.OCULUS_GO, "oculus")]
     [InlineData(Config.PLATFORM.CARDBOARD, "facebook")]
     public void RequestsCarryTheirFieldsAndTheirSha1(Config.PLATFORM platform, string v)
@@ -131,7 +131,8 @@ public class OnlineTests : GameTest
             }
         });
         Start();
-        PostRequests requests = PostRequests.Instance;
+        PostRequests requests = new GameObject("PostRequests").AddComponent<PostRequests>();
+        Assert.Same(requests, PostRequests.Instance);
         requests.postBase = $"http://127.0.0.1:{port}/";
         requests.registerUser("42", "alice", "http://127.0.0.1/a.png");
         requests.uploadScore("42", 250);

@@ -88,6 +88,9 @@ public class OutsideTests : GameTest
         Assert.Equal(-10, cam.position.z, 1);
         Key(KeyCode.C);
         Assert.Equal("CineCam1", cam.parent.name);
+        One<CameraSwitcher>().autoSwitch = false;   // C still steps back
+        Key(KeyCode.C);
+        Assert.Equal("CineCam3", cam.parent.name);
     }
 
     [Fact]   // job 21: gazing at the target fills the circle and acts; looking away unloads
@@ -118,6 +121,16 @@ public class OutsideTests : GameTest
         Start(Scenes.Outside);
         Engine.Step();
         Assert.Contains(line, Show());
+    }
+
+    [Fact]   // OculusHandlerSingleton: one placed in the scene is the instance; with no user yet it gives no data
+    public void APlacedOculusHandlerIsTheInstanceAndGivesNoDataWithoutAUser()
+    {
+        Start(Scenes.Outside);
+        var placed = new GameObject("OculusHandler").AddComponent<OculusHandlerSingleton>();
+        Assert.Same(placed, OculusHandlerSingleton.Instance);
+        Assert.Null(placed.GetUserData());
+        Assert.Null(placed.GetUserName());
     }
 
     [Fact]   // job 23

@@ -1,7 +1,9 @@
 // The rules the jobs rest on, each through the class that keeps it (the online and hazard rules are with their jobs).
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class RulesTests : GameTest
@@ -131,6 +133,20 @@ public class RulesTests : GameTest
         Assert.Contains(title, Show());
         Wait(1.2f);
         Assert.DoesNotContain(title, Show());
+        screen.LoadScene(Scenes.Outside);   // hidden: the scene loads at once
+        Engine.Step();
+        Assert.Equal(Scenes.Outside, SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]   // WaypointSystem: with no waypoint nearer the target, GetNext keeps the current one
+    public void GetNextKeepsTheCurrentWaypointWhenNoneIsNearerTheTarget()
+    {
+        Start();
+        WaypointSystem waypoints = One<WaypointSystem>();
+        Transform current = waypoints.GetIndexed(1);
+        var pick = Task.Run(() => waypoints.GetNext(current, current));
+        Assert.True(pick.Wait(5000));
+        Assert.Same(current, pick.Result);
     }
 
     [Fact]   // LevelController: a kill and the last level's end at once switch once, to the end screen, no wrap to level 1

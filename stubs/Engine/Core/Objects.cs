@@ -165,6 +165,7 @@ namespace UnityEngine
             Engine.Resume(co);
             return co;
         }
+        public void StopAllCoroutines() => Engine.StopCoroutines(co => co.owner == this);
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]

@@ -49,5 +49,7 @@ namespace UnityEngine
         public string error => isDone ? request.Result.error : null;
 
         public void LoadImageIntoTexture(Texture2D tex) => tex.LoadImage(bytes);
+        // The download holds no native buffer here.
+        public void Dispose() { }
     }
 }
