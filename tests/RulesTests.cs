@@ -139,14 +139,14 @@ public class RulesTests : GameTest
     }
 
     [Fact]   // WaypointSystem: with no waypoint nearer the target, GetNext keeps the current one
-    public void GetNextKeepsTheCurrentWaypointWhenNoneIsNearerTheTarget()
+    public async Task GetNextKeepsTheCurrentWaypointWhenNoneIsNearerTheTarget()
     {
         Start();
         WaypointSystem waypoints = One<WaypointSystem>();
         Transform current = waypoints.GetIndexed(1);
         var pick = Task.Run(() => waypoints.GetNext(current, current));
-        Assert.True(pick.Wait(5000));
-        Assert.Same(current, pick.Result);
+        Assert.Same(pick, await Task.WhenAny(pick, Task.Delay(5000)));
+        Assert.Same(current, await pick);
     }
 
     [Fact]   // LevelController: a kill and the last level's end at once switch once, to the end screen, no wrap to level 1
