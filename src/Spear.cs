@@ -51,7 +51,7 @@ public class Spear : MonoBehaviour {
 		var dur = OUT_DURATION * (spike_length / 9.0f);
 		transform.DOMove(outPos,dur).SetEase(Ease.Linear);
 
-		Invoke("PlayStabSound",dur-2.0f);
+		Invoke("PlayStabSound",dur);
 
 		transform.DORotate(new Vector3(0,0,360),2f,RotateMode.LocalAxisAdd)
 				.SetEase(Ease.OutExpo);
