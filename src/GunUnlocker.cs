@@ -34,20 +34,20 @@ public class GunUnlocker : MonoBehaviour {
         switch (Config.DoritosUnlock)
         {
             case Config.DORITOSUNLOCK.REGULAR:
-                ActivateAt(regular);
+                ApplyColor(regular);
                 break;
             case Config.DORITOSUNLOCK.CHEESE:
-                ActivateAt(cheese);
+                ApplyColor(cheese);
                 break;
 
             case Config.DORITOSUNLOCK.PAPRIKA:
-                ActivateAt(paprika);
+                ApplyColor(paprika);
                 break;
             case Config.DORITOSUNLOCK.PEPPER:
-                ActivateAt(pepper);
+                ApplyColor(pepper);
                 break;
             case Config.DORITOSUNLOCK.COOL:
-                ActivateAt(cool);
+                ApplyColor(cool);
                 break;
         }
 
@@ -60,7 +60,7 @@ public class GunUnlocker : MonoBehaviour {
     /// <summary>
     /// Called once from Awake with the colour of the unlocked type.
     /// </summary>
-    void ActivateAt(Color c)
+    void ApplyColor(Color c)
     {
         gunShellSharedMaterial.color = c;
         gunGlowSharedMaterial.color = c;

@@ -87,15 +87,15 @@ public class Holster : MonoBehaviour
         if (gunsOut == false)
         {
             float gunMoveTime = 0.3f;
-            Ease easy = Ease.Linear;
+            Ease ease = Ease.Linear;
             // Turned off so the hand keeps no trigger contact while guns are out.
             GetComponent<SphereCollider>().enabled = false;
 
             gunLeft.SetActive(true);
             // Parented first, then tweened to the hand's zero pose in 0.3 s.
             gunLeft.transform.parent = handLeft.gunPos;
-            gunLeft.transform.DOLocalMove(Vector3.zero, gunMoveTime).SetEase(easy);
-            gunLeft.transform.DOLocalRotateQuaternion(Quaternion.identity, gunMoveTime).SetEase(easy);
+            gunLeft.transform.DOLocalMove(Vector3.zero, gunMoveTime).SetEase(ease);
+            gunLeft.transform.DOLocalRotateQuaternion(Quaternion.identity, gunMoveTime).SetEase(ease);
             gunLeft.transform.localScale = gunScale;
             music.Stop();
             music.clip = music_gunsOut;
@@ -104,8 +104,8 @@ public class Holster : MonoBehaviour
 
             gunRight.SetActive(true);
             gunRight.transform.parent = handRight.gunPos;
-            gunRight.transform.DOLocalMove(Vector3.zero, gunMoveTime).SetEase(easy);
-            gunRight.transform.DOLocalRotateQuaternion(Quaternion.identity, gunMoveTime).SetEase(easy);
+            gunRight.transform.DOLocalMove(Vector3.zero, gunMoveTime).SetEase(ease);
+            gunRight.transform.DOLocalRotateQuaternion(Quaternion.identity, gunMoveTime).SetEase(ease);
             gunRight.transform.localScale = gunScale;
             handRight.holdingGun = true;
 

@@ -44,7 +44,7 @@ public class MonsterBrain : MonoBehaviour
     private NavMeshAgent nav;
 
     private float waitingNextSoundDelay = 10f;
-    private float waitintNextWaypointDelay = 4f;
+    private float waitingNextWaypointDelay = 4f;
 
     private AudioSource audioSource;
 
@@ -216,7 +216,7 @@ public class MonsterBrain : MonoBehaviour
     private float maxChargeStalledTime = 0.5f;
     private bool didAtleastOnePunchDuringAttack;
     private float chargeStalledTimer;
-    private float moveSpeed;
+    private float distanceMoved;
     private Vector3 lastPos;
 
     /// <summary>
@@ -226,32 +226,30 @@ public class MonsterBrain : MonoBehaviour
     private bool IsPlayerInSight()
     {
 
-        bool playerInSightz = false;
-        Vector3 direction2 = MainController.instance.GetActiveCameraTransform().position - eyes.transform.position;
-        float angle = Vector3.Angle(direction2, eyes.transform.forward);
+        bool inSight = false;
+        Vector3 toCamera = MainController.instance.GetActiveCameraTransform().position - eyes.transform.position;
+        float angle = Vector3.Angle(toCamera, eyes.transform.forward);
         // Half the angle is used because Vector3.Angle measures from the forward axis to one side;
         // 90 degrees gives 45 either way.
         if (angle < fieldOfViewAngle * 0.5f)
         {
-            Debug.DrawRay(eyes.position, direction2);
+            Debug.DrawRay(eyes.position, toCamera);
 
             RaycastHit hit;
            
 
-            if (Physics.Raycast(eyes.position, direction2, out hit, minSpotDist))
+            if (Physics.Raycast(eyes.position, toCamera, out hit, minSpotDist))
             {
-                GameObject thehit = hit.collider.gameObject;
-                Transform parent = thehit.transform;
-                if (parent == player)
+                if (hit.collider.transform == player)
                 {
-                   playerInSightz = true;
+                   inSight = true;
                 }
             }
         }
 
      
 
-        return playerInSightz;
+        return inSight;
     }
 
     /// <summary>
@@ -464,7 +462,7 @@ public class MonsterBrain : MonoBehaviour
         if (myState == MonsterState.WAITING)
         {
             waitingTimer += Time.deltaTime;
-            if (waitingTimer > waitintNextWaypointDelay)
+            if (waitingTimer > waitingNextWaypointDelay)
             {
                 MoveToNextWaypoint();
                 return;
@@ -520,15 +518,14 @@ public class MonsterBrain : MonoBehaviour
                 {
                     animator.speed = chargeSpeed * 0.3f;
                     nav.SetDestination(currentWaypoint.position);
-                    // Distance moved since last frame, not a speed; under 0.02 units counts as
-                    // stalled.
-                    moveSpeed = Vector3.Distance(transform.position, lastPos);
+                    // Distance moved since last frame; under 0.02 units counts as stalled.
+                    distanceMoved = Vector3.Distance(transform.position, lastPos);
                     lastPos = transform.position;
                     if (chargeStalledTimer < maxChargeStalledTime)
                     {
                         nav.speed = chargeSpeed;
                     }
-                    if (moveSpeed < 0.02f)
+                    if (distanceMoved < 0.02f)
                     {
                         chargeStalledTimer += Time.deltaTime;
                         // Held in place for maxChargeStalledTime (0.5 s) means it is blocked, so
@@ -558,13 +555,13 @@ public class MonsterBrain : MonoBehaviour
     /// speed is the Lerp fraction for this frame; lockY flattens the direction so the body only
     /// turns around the vertical axis.
     /// </summary>
-    void LookAt(Transform t, Transform t2, bool lockY, float speed)
+    void LookAt(Transform body, Transform lookTarget, bool lockY, float speed)
     {
-        var lookPos = t2.position - t.position;
+        var lookPos = lookTarget.position - body.position;
         if (lockY)
             lookPos.y = 0;
         var rotation = Quaternion.LookRotation(lookPos);
-        t.rotation = Quaternion.Lerp(t.rotation, rotation, speed);
+        body.rotation = Quaternion.Lerp(body.rotation, rotation, speed);
     }
 
     void OnDestroy()

@@ -28,13 +28,13 @@ public class MonsterEffect_HideRenderer : MonsterEffect_Absctract {
     
 
     /// <summary>
-    /// Waits delayTime seconds of scaled time, then applies verdict; Hit passes false to hide the
-    /// visual.
+    /// Waits delayTime seconds of scaled time, then shows or hides the renderer; Hit passes false
+    /// to hide the visual.
     /// </summary>
-    IEnumerator SetRendererEnabled(bool verdict, float delayTime)
+    IEnumerator SetRendererEnabled(bool visible, float delayTime)
     {
         yield return new WaitForSeconds(delayTime);
-        rend.enabled = verdict;
+        rend.enabled = visible;
       
     }
 

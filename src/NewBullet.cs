@@ -11,7 +11,7 @@ public class NewBullet : Bullet_Abstract {
     /// Every effect on the object receives Play, Hit and Reset in component order.
     /// </summary>
     BulletEffect_Abstract[] bulletEffect;
-    Rigidbody rgb;
+    Rigidbody rb;
     SphereCollider sphereCollider;
 
     // Use this for initialization
@@ -19,7 +19,7 @@ public class NewBullet : Bullet_Abstract {
         
         // Cached in Awake so Play works even when called before Start.
         bulletEffect = GetComponents<BulletEffect_Abstract>(); //should be one for each type
-        rgb = GetComponent<Rigidbody>();
+        rb = GetComponent<Rigidbody>();
         sphereCollider = GetComponent<SphereCollider>();
         
         
@@ -32,7 +32,7 @@ public class NewBullet : Bullet_Abstract {
             b.Play();
         }
 
-        rgb.velocity = transform.up * speed;
+        rb.velocity = transform.up * speed;
         Invoke("Cleanup", aliveDuration);
     }
 
@@ -43,8 +43,8 @@ public class NewBullet : Bullet_Abstract {
     void OnCollisionEnter(Collision col) {
 
         // Kinematic stops physics from moving the projectile after impact.
-        rgb.isKinematic = true;
-        rgb.velocity = Vector3.zero;
+        rb.isKinematic = true;
+        rb.velocity = Vector3.zero;
 
         foreach (BulletEffect_Abstract b in bulletEffect) {
             b.Hit();
@@ -58,9 +58,9 @@ public class NewBullet : Bullet_Abstract {
 
     public override void Reset() {
         
-        rgb.velocity = Vector3.zero;
+        rb.velocity = Vector3.zero;
         // Re-enables physics; callers must Reset before Play or a hit projectile stays frozen.
-        rgb.isKinematic = false;
+        rb.isKinematic = false;
         foreach (BulletEffect_Abstract b in bulletEffect) {
             b.Reset();
         }

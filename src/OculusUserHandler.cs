@@ -26,11 +26,11 @@ public class OculusUserHandler : MonoBehaviour {
 			}
 			else{
 				tMesh.text = "Searching for friends";
-				string html = "You are: \n";
+				string userText = "You are: \n";
 				Users.GetLoggedInUser().OnComplete((Message m) => {
 					if(m.IsError) return;
-					html += m.GetUser().ID + "\n" + m.GetUser().OculusID + "\n" + m.GetUser().ImageURL;
-					tMesh.text = html;
+					userText += m.GetUser().ID + "\n" + m.GetUser().OculusID + "\n" + m.GetUser().ImageURL;
+					tMesh.text = userText;
 				});
 			}
 

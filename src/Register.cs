@@ -5,11 +5,11 @@ public class Register : MonoBehaviour
 {
     void Awake()
     {
-        Registertry();
+        TryRegister();
 
     }
 
-    void Registertry()
+    void TryRegister()
     {
         if (Config.Platform == Config.PLATFORM.OCULUS_GO)
         {
@@ -21,7 +21,7 @@ public class Register : MonoBehaviour
             else if (OculusHandlerSingleton.Instance.hasUser && (Application.internetReachability == NetworkReachability.NotReachable))
             {
                 Debug.Log("User is logged in but the internet could not be reached. Trying again in 15 seconds");
-                DG.Tweening.DOVirtual.DelayedCall(15, Registertry).SetTarget(this);
+                DG.Tweening.DOVirtual.DelayedCall(15, TryRegister).SetTarget(this);
             }
         }
 

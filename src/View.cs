@@ -53,8 +53,8 @@ public class View : MonoBehaviour {
     {
         DOTweenAnimation[] animations = GetComponents<DOTweenAnimation>();
 
-        float bla = 0;
-        float bah = 0;
+        float showTweenTime = 0;
+        float hideTweenTime = 0;
 
         foreach (DOTweenAnimation animation in animations)
         {
@@ -62,14 +62,14 @@ public class View : MonoBehaviour {
 
                 // Time taken is duration plus delay, e.g. 0.5 delay and 1 duration give 1.5; the
                 // longest show tween wins.
-                bla = animation.duration + animation.delay;
-                _showTime = bla > _showTime ? bla : _showTime;
+                showTweenTime = animation.duration + animation.delay;
+                _showTime = showTweenTime > _showTime ? showTweenTime : _showTime;
             }
 
             if (animation.id == "hide")
             {
-                bah = animation.duration + animation.delay;
-                _hideTime = bah > _hideTime ? bah : _hideTime;
+                hideTweenTime = animation.duration + animation.delay;
+                _hideTime = hideTweenTime > _hideTime ? hideTweenTime : _hideTime;
             }
         }
     }

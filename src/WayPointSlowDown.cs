@@ -7,7 +7,7 @@ public class WayPointSlowDown : MonoBehaviour {
 
 	public float slowSpeed = 0.5f;
 	float transitionDuration = 0.1f;
-	DOTweenPath twn;
+	DOTweenPath path;
 
 	Tween tweener;
 	public int[] slowNodes;
@@ -16,8 +16,8 @@ public class WayPointSlowDown : MonoBehaviour {
 	void Start () {
 
 		// Needs a DOTweenPath on this object whose tween already exists when Start runs.
-		twn = GetComponent<DOTweenPath> ();
-		twn.tween.OnWaypointChange (WaypointSpeed);
+		path = GetComponent<DOTweenPath> ();
+		path.tween.OnWaypointChange (WaypointSpeed);
 	}
 
 	void WaypointSpeed(int wp)
@@ -28,11 +28,11 @@ public class WayPointSlowDown : MonoBehaviour {
 			if(wp == node)
 			{
 				// case current node is same as slow down node
-				tweener = DOTween.To (()=> twn.tween.timeScale, x => twn.tween.timeScale = x, slowSpeed, transitionDuration).SetEase(Ease.Linear);
+				tweener = DOTween.To (()=> path.tween.timeScale, x => path.tween.timeScale = x, slowSpeed, transitionDuration).SetEase(Ease.Linear);
 				return;
 			}
 		}
-		tweener = DOTween.To (()=> twn.tween.timeScale, x => twn.tween.timeScale = x, 1f, transitionDuration).SetEase(Ease.Linear);
+		tweener = DOTween.To (()=> path.tween.timeScale, x => path.tween.timeScale = x, 1f, transitionDuration).SetEase(Ease.Linear);
 		return;
 	}
 }

@@ -9,9 +9,9 @@ using System.IO;
 /// </summary>
 public class WriteScore : MonoBehaviour {
 
-	int s;
+	int placeholderScore;
 	string filepath;
-	string n = "CAPITOLA_";
+	string placeholderName = "CAPITOLA_";
 	List<string> fileLines = new List<string>();
 	HighscoreEntry[] scores = new HighscoreEntry[11];
 
@@ -45,9 +45,9 @@ public class WriteScore : MonoBehaviour {
 		File.WriteAllText (filepath, string.Empty);
 
 		HighscoreEntry entry = new HighscoreEntry ();
-		// s is never assigned, so placeholders score 0.
-		entry.score = s;
-		entry.playerName = n;
+		// placeholderScore is never assigned, so placeholders score 0.
+		entry.score = placeholderScore;
+		entry.playerName = placeholderName;
 
 		for (int k = 0; k < 10; k++) {
 

@@ -35,10 +35,10 @@ public class handScript : MonoBehaviour {
 		animator = GetComponentInChildren<Animator>();
 	}
 	void Update () {
-		bool playerMoveFilterTrigger = false;
+		bool clicked = false;
 
 		if (Input.GetKeyDown (KeyCode.Mouse0)) {
-			playerMoveFilterTrigger = true;
+			clicked = true;
 		}
 
 		// Hand counts as extended once it is farther than extendDist (0.8 by default) from the
@@ -48,7 +48,7 @@ public class handScript : MonoBehaviour {
 
 		// One click fires one trigger: a trigger pull with a gun, otherwise a fist if extended, or
 		// pointing if not.
-		if(playerMoveFilterTrigger){
+		if(clicked){
 			if(holdingGun){
 				animator.SetTrigger("PullTrigger");
 			}else{
