@@ -22,9 +22,7 @@ public class AppUtil
     public static string videoPath {
 
         get {
-            string s = string.Empty;
-            s = "Doritos360Trailer_v3-gearvr_TB.mp4";
-            return s;
+            return "Doritos360Trailer_v3-gearvr_TB.mp4";
         }
 
     }
@@ -33,9 +31,7 @@ public class AppUtil
     {
 
         get {
-            string s = string.Empty;
-            s = "Doritos360Trailer_v3-gearvr_TB.mp4";
-            return s;
+            return "Doritos360Trailer_v3-gearvr_TB.mp4";
         }
 
     }

@@ -123,7 +123,7 @@ public class BlackBox : MonoBehaviour {
         indicator.localPosition = offset;
         // The 90 degree X rotation lays the indicator flat; yRot turns it around the vertical
         // axis.
-        indicator.transform.rotation = Quaternion.Euler(new Vector3(90, yRot,0));
+        indicator.rotation = Quaternion.Euler(new Vector3(90, yRot,0));
     }
 
     public Vector3 GetPosition() {

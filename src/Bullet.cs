@@ -108,7 +108,6 @@ public class Bullet : Bullet_Abstract {
         // Sparks play for the first two collisions only.
         if (numHits <= 1)
         {
-            Vector3 hitPos = collision.contacts[0].point - normal * 1f;
             hitEffect.GetComponent<GunHitSparks>().f_PlayHit();
         }
 		numHits++;

@@ -13,7 +13,7 @@ public class FinalBelreto:Belreto
     {
         // Ten times the base speed factor, so the whirl and eat delays below scale up tenfold.
         animationSpeedFactor = 10;
-        _pickupTargetPos = MainController.instance.GetActiveCameraTransform().transform.position;
+        _pickupTargetPos = MainController.instance.GetActiveCameraTransform().position;
         animationScale = 1f;
 		// Disabling the collider first keeps a second touch from raising OnPickedUp again.
 		GetComponent<SphereCollider>().enabled = false;
@@ -69,7 +69,6 @@ public class FinalBelreto:Belreto
             Sequence mySequence = DOTween.Sequence();
             Vector3 target = (UnityEngine.Random.insideUnitSphere * dist) ;
             mySequence.Append(chunk.DOLocalMove(target , 0.2f + UnityEngine.Random.value * 0.4f).SetEase(Ease.InOutSine));
-            float flatten = isFinalBelreto ? 1 : 0;
             mySequence.Append(chunk.DOLocalMove(Vector3.zero, 0.4f*animationSpeedFactor).SetEase(Ease.InSine));
             mySequence.Play();
         }

@@ -57,7 +57,7 @@ public class LevelController : MonoBehaviour
     {
         // The popup starts at zero scale; PointGraphic.DoPoint is expected to grow it and face the
         // active camera.
-        GameObject addPoint = (GameObject)Instantiate(pointPrefab, position, Quaternion.identity);
+        GameObject addPoint = Instantiate(pointPrefab, position, Quaternion.identity);
         if(parent != null){
             addPoint.transform.parent = parent;
         }

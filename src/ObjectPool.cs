@@ -59,7 +59,7 @@ public class ObjectPool : MonoBehaviour {
 		// untracked.
 		pooledObjects = new List<GameObject>();
 		for (int i = pooledObjects.Count; i < pooledAmount; i++) {
-			GameObject go = (GameObject)Instantiate(curPrefab);
+			GameObject go = Instantiate(curPrefab);
 			go.transform.parent = transform;
 			go.SetActive(false);
 			pooledObjects.Add(go);
@@ -94,7 +94,7 @@ public class ObjectPool : MonoBehaviour {
       if(willGrow)
       {
          // Grown objects are not parented to the pool and come back active.
-         GameObject go = (GameObject)Instantiate(curPrefab);
+         GameObject go = Instantiate(curPrefab);
          pooledObjects.Add(go);
          return go;
       }

@@ -69,7 +69,6 @@ public class SpawnedBelreto : Belreto {
 			Vector3 v = Random.insideUnitSphere*range;
 			mySequence.Append(chunk.DOLocalMove(v,0.2f+Random.value*0.4f)
 				.SetEase(Ease.InOutSine));
-			float delay2 = isFinalBelreto ? 1 : 0;
 			mySequence.Append(chunk.DOLocalMove(Vector3.zero,0.4f*animationSpeedFactor)
 				.SetEase(Ease.InSine));
 			

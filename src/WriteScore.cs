@@ -24,8 +24,7 @@ public class WriteScore : MonoBehaviour {
 
 		if (!File.Exists(filepath))
 		{
-			var stream = File.Create(filepath);
-			stream.Dispose();
+			File.Create(filepath).Dispose();
 
             FillEmptyList();
 		}
@@ -35,7 +34,7 @@ public class WriteScore : MonoBehaviour {
 	void Update () {
 
 		if (Input.GetKeyDown (KeyCode.Y)) {
-			ProcessScores(Mathf.RoundToInt (Random.Range (100, 100000)));
+			ProcessScores(Random.Range (100, 100000));
 		}
 	}
 
