@@ -8,6 +8,6 @@ public class Example_2_RandomRotate : MonoBehaviour
 	{
 		// Spins about local Z at rotateSpeed degrees per second; 3 gives one full turn every 120
 		// seconds.
-		transform.Rotate (new Vector3(0f,0f,1f), Time.deltaTime * rotateSpeed);
+		transform.Rotate (Vector3.forward, Time.deltaTime * rotateSpeed);
 	}
 }

@@ -41,7 +41,7 @@ public class MonsterSkin : MonoBehaviour {
 		innerMaterial.DOFloat (0, "_Cutoff", 0f);
 		innerMaterial.DOFade (0f, 0f);
 		skinMaterial.DOFade (1f, 0f);
-		innerMaterial.DOOffset(new Vector2(0,0),0);
+		innerMaterial.DOOffset(Vector2.zero,0);
 		backfaceMaterial.DOFade (1f, 0f);
 	}
 

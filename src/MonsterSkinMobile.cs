@@ -37,11 +37,11 @@ public class MonsterSkinMobile : MonoBehaviour {
 			bodyRenderer.material = innerMaterialHQ;
 			bodyRenderer.material.DOFade (0, 3f);
 			// The colour is set to opaque white right after the fade starts.
-			bodyRenderer.material.color = new Color(1,1,1,1);
+			bodyRenderer.material.color = Color.white;
 		} else {
 			bodyRenderer.material = innerMaterialLQ;
 			bodyRenderer.material.DOFade (0, 3f);
-			bodyRenderer.material.color = new Color(1,1,1,1);
+			bodyRenderer.material.color = Color.white;
 		}
 	}
 }

@@ -19,7 +19,7 @@ public class TargetSensorController : MonoBehaviour, ISceneController {
     void OnTargetHit(TargetSensor sensor, Targethit target)
     {
         // Points grow with hits on this sensor: the third hit gives 3 * 250 = 750.
-        LevelController.instance.AddPoints(sensor.numShot * 250, target.transform.position, target.transform.parent, string.Empty);
+        LevelController.instance.AddPoints(sensor.numShot * Targethit.POINTS, target.transform.position, target.transform.parent, string.Empty);
     }
 
     public void Play()

@@ -136,13 +136,13 @@ public class VRButtonHandler : MonoBehaviour
     public void ContinueOculus()
         {
         Obj_facebookHighscore.SetActive(true);
-        Obj_localHighscore.transform.DOScale(new Vector3(0f, 0f, 0f), 1f);
+        Obj_localHighscore.transform.DOScale(Vector3.zero, 1f);
         if (OculusHandlerSingleton.Instance.hasUser == false || Application.internetReachability == NetworkReachability.NotReachable)
             {
             if (Application.internetReachability != NetworkReachability.NotReachable)
                 {
                 Obj_loadingMessage.SetActive(true);
-                Obj_loadingMessage.transform.DOScale(new Vector3(1f, 1f, 1f), 1.5f);
+                Obj_loadingMessage.transform.DOScale(Vector3.one, 1.5f);
                 // The 1 second delay lets the local highscore finish its 1 second shrink before
                 // the request goes out.
                 DOVirtual.DelayedCall(1.0f, RequestNonLoginScore);
@@ -165,7 +165,7 @@ public class VRButtonHandler : MonoBehaviour
             }
 
         Obj_loadingMessage.SetActive(true);
-        Obj_loadingMessage.transform.DOScale(new Vector3(1f, 1f, 1f), 1f);
+        Obj_loadingMessage.transform.DOScale(Vector3.one, 1f);
 
         // Uploads only when this run beat the stored best; otherwise it only downloads.
         if (LevelController.instance.GetCurrentLevelScore().oldHighscore < LevelController.instance.GetCurrentLevelScore().score)
@@ -213,8 +213,8 @@ public class VRButtonHandler : MonoBehaviour
     void ScaleFaceBookCanvasUp()
         {
         PostRequests.Instance.d_OnDownloadComplete -= this.ScaleFaceBookCanvasUp;
-        Obj_facebookHighscore.transform.DOScale(new Vector3(1f, 1f, 1f), 1f);
-        Obj_loadingMessage.transform.DOScale(new Vector3(0f, 0f, 0f), 0.8f);
+        Obj_facebookHighscore.transform.DOScale(Vector3.one, 1f);
+        Obj_loadingMessage.transform.DOScale(Vector3.zero, 0.8f);
         }
 
     void SendScore()
@@ -248,7 +248,7 @@ public class VRButtonHandler : MonoBehaviour
     public void Continue2()
         {
         // Both branches wait 1 second so the shrink finishes before the next screen or the reload.
-        Obj_facebookHighscore.transform.DOScale(new Vector3(0f, 0f, 0f), 1f);
+        Obj_facebookHighscore.transform.DOScale(Vector3.zero, 1f);
         if (Config.Platform == Config.PLATFORM.CARDBOARD)
             {
             Obj_sharingScreen.SetActive(true);
@@ -262,6 +262,6 @@ public class VRButtonHandler : MonoBehaviour
 
     void Continue2_ScaleUp()
         {
-        Obj_sharingScreen.transform.DOScale(new Vector3(1f, 1f, 1f), 1f);
+        Obj_sharingScreen.transform.DOScale(Vector3.one, 1f);
         }
     }
