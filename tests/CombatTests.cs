@@ -1,4 +1,4 @@
-// Jobs 3-6 and 9: shooting, monsters, targets and chips.
+// Shooting, monsters, targets and chips.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -9,7 +9,7 @@ public class CombatTests : GameTest
     static MonsterBrain Monster => One<MonsterBrain>();
     static bool Playing(MonsterBrain m, string state) => m.animator.GetCurrentAnimatorStateInfo(0).IsName(state);
 
-    [Fact]   // job 3: the guns fire in turn where the head aims, each again once recharged
+    [Fact]   // the guns fire in turn where the head aims, each again once recharged
     public void GunsFireInTurnWhereTheHeadAimsAndRecharge()
     {
         IntoLevel();
@@ -33,7 +33,7 @@ public class CombatTests : GameTest
         Assert.Equal(3, Bullets().Length);
     }
 
-    [Fact]   // job 4: a monster spawns, spots the rig coming, charges and punches; the player dies
+    [Fact]   // a monster spawns, spots the rig coming, charges and punches; the player dies
     public void AMonsterSpotsChargesAndPunches()
     {
         IntoLevel();
@@ -49,7 +49,7 @@ public class CombatTests : GameTest
         Assert.Equal("DeadText: YOU DIED_", Line("DeadText: "));
     }
 
-    [Fact]   // job 4: later spawns wait at the spawner, then patrol to a waypoint and back
+    [Fact]   // later spawns wait at the spawner, then patrol to a waypoint and back
     public void LaterMonstersPatrolTheWaypoints()
     {
         IntoLevel();
@@ -64,7 +64,7 @@ public class CombatTests : GameTest
         Assert.True(Playing(Monster, "Idle"));
     }
 
-    [Fact]   // job 5: a shot monster dies, +1500 pops up and the level score grows
+    [Fact]   // a shot monster dies, +1500 pops up and the level score grows
     public void AShotMonsterDiesForPoints()
     {
         IntoLevel();
@@ -82,7 +82,7 @@ public class CombatTests : GameTest
         Assert.Null(Line("monster at "));
     }
 
-    [Fact]   // job 6: targets pop up in the sensor; the n-th hit gives n x 250; a hit target counts once
+    [Fact]   // targets pop up in the sensor; the n-th hit gives n x 250; a hit target counts once
     public void TargetsPopUpAndEachHitOnTheSensorCountsMore()
     {
         IntoSecondLevel(1.5f);
@@ -101,7 +101,7 @@ public class CombatTests : GameTest
         Assert.Equal(750, Score);
     }
 
-    [Fact]   // job 9: a shot chip bursts, its chunks shrink away; a replayed level has it whole
+    [Fact]   // a shot chip bursts, its chunks shrink away; a replayed level has it whole
     public void AShotChipBurstsAndAReplayMakesItWhole()
     {
         IntoSecondLevel(5);
@@ -119,7 +119,7 @@ public class CombatTests : GameTest
         Assert.Contains("chip ChipSpot1: whole", Show());
     }
 
-    [Fact]   // job 9: touching the final chip at the end of the ride bursts it
+    [Fact]   // touching the final chip at the end of the ride bursts it
     public void TheFinalChipBurstsAtTheRidesEnd()
     {
         IntoSecondLevel(20.5f);

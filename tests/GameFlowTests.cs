@@ -1,4 +1,4 @@
-// Jobs 1, 2, 7, 8, 11-13, 15-17: the game's flow from the black box through the levels to the end screen.
+// The game's flow from the black box through the levels to the end screen.
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -8,7 +8,7 @@ using Xunit;
 
 public class GameFlowTests : GameTest
 {
-    [Theory]   // job 1: the platform's rig, in the black box, counting up to the saved best
+    [Theory]   // the platform's rig, in the black box, counting up to the saved best
     [InlineData(Config.PLATFORM.OCULUS_GO, "OVRCameraRig", 0, "0 0 0 0 0 0 0 0")]
     [InlineData(Config.PLATFORM.CARDBOARD, "GvrRig", 1500, "0 0 0 0 1 5 0 0")]
     public void StartsInTheBlackBoxCountingUpToTheBest(Config.PLATFORM platform, string rig, int best, string shown)
@@ -27,7 +27,7 @@ public class GameFlowTests : GameTest
         Assert.Contains("rig: BLACKBOX at (0.0, 0.0, -100.0), guns holstered, level Level1 score 0", lines);
     }
 
-    [Fact]   // job 2 (a tap in a screen's first second is ignored)
+    [Fact]   // a tap in a screen's first second is ignored
     public void ATapTakesTheRigIntoTheLevelWithGunsDrawn()
     {
         Start();
@@ -45,7 +45,7 @@ public class GameFlowTests : GameTest
         Assert.Equal("state_ play", Find<UnityEngine.UI.Text>("PlayState").text);
     }
 
-    [Fact]   // job 7
+    [Fact]
     public void TheCheckpointCountsUpToTheLevelScore()
     {
         IntoLevel();
@@ -57,7 +57,7 @@ public class GameFlowTests : GameTest
         Assert.Equal("Counter: 1500", Line("Counter: "));
     }
 
-    [Fact]   // job 8: 2 m/s, 1 m/s from the slow node at 10 m to 20 m, 2 m/s again
+    [Fact]   // 2 m/s, 1 m/s from the slow node at 10 m to 20 m, 2 m/s again
     public void ThePlatformCarriesTheRigSlowerAtTheSlowNode()
     {
         IntoLevel();
@@ -71,7 +71,7 @@ public class GameFlowTests : GameTest
         Assert.Equal(0, RigAt.x);
     }
 
-    [Fact]   // job 11
+    [Fact]
     public void ATapOnTheDeadScreenReplaysTheLevelFromZero()
     {
         IntoLevel();
@@ -85,7 +85,7 @@ public class GameFlowTests : GameTest
         Assert.Equal("rig: WORLD at (0.0, 0.0, 1.0), guns in hands, level Level1 score 0", Line("rig: "));
     }
 
-    [Fact]   // job 12: the first path's end starts the second level, the last one's the end screen
+    [Fact]   // the first path's end starts the second level, the last one's the end screen
     public void APathsEndStartsTheNextLevelAndAfterTheLastTheEndScreen()
     {
         IntoLevel();
@@ -99,7 +99,7 @@ public class GameFlowTests : GameTest
         Assert.Equal("ScoreTitle: YOUR SCORE_", Line("ScoreTitle: "));
     }
 
-    [Theory]   // job 13: a new best is saved and announced, else the old best counts up
+    [Theory]   // a new best is saved and announced, else the old best counts up
     [InlineData(0, "NewBest: NEW HIGHSCORE_", 250)]
     [InlineData(1500, "Best: 0 0 0 0 1 5 0 0", 1500)]
     public void TheEndScreenCountsUpTheScoreAndTheBest(int savedBest, string bestLine, int bestAfter)
@@ -114,7 +114,7 @@ public class GameFlowTests : GameTest
         Assert.Equal(bestAfter, PlayerPrefs.GetInt("bestScore"));
     }
 
-    [Fact]   // job 15: key Y enters a random score; the file keeps the ten best, sorted
+    [Fact]   // key Y enters a random score; the file keeps the ten best, sorted
     public void TheLocalTopTenKeepsTheTenBestSorted()
     {
         Start();
@@ -128,7 +128,7 @@ public class GameFlowTests : GameTest
         Assert.Equal(placed.OrderDescending().Take(10), kept);
     }
 
-    [Theory]   // job 16: Escape reloads the game, on Cardboard it leaves to the named scene
+    [Theory]   // Escape reloads the game, on Cardboard it leaves to the named scene
     [InlineData(Config.PLATFORM.OCULUS_GO, "rig: BLACKBOX at (0.0, 0.0, -100.0), guns holstered, level Level1 score 0")]
     [InlineData(Config.PLATFORM.CARDBOARD, "ThanksText: THANKS FOR PLAYING_")]
     public void EscapeRestartsOrLeaves(Config.PLATFORM platform, string line)
@@ -140,7 +140,7 @@ public class GameFlowTests : GameTest
         Assert.Contains(line, Show());
     }
 
-    [Fact]   // job 16: on Cardboard the end screen's taps lead to sharing, then portrait, then the thanks
+    [Fact]   // on Cardboard the end screen's taps lead to sharing, then portrait, then the thanks
     public void OnCardboardTheEndScreenSharesAndLeaves()
     {
         Config.Platform = Config.PLATFORM.CARDBOARD;
@@ -159,7 +159,7 @@ public class GameFlowTests : GameTest
         Assert.Contains("ThanksText: THANKS FOR PLAYING_", Show());
     }
 
-    [Theory]   // job 16: the portrait screen follows the head's roll, and leaves once the screen is portrait
+    [Theory]   // the portrait screen follows the head's roll, and leaves once the screen is portrait
     [InlineData(40, ScreenOrientation.Portrait)]
     [InlineData(10, ScreenOrientation.LandscapeLeft)]
     public void ThePortraitScreenFollowsTheRollAndLeaves(float roll, ScreenOrientation seen)
@@ -172,7 +172,7 @@ public class GameFlowTests : GameTest
         Assert.Contains("ThanksText: THANKS FOR PLAYING_", Show());
     }
 
-    [Fact]   // job 17: the black box's number keys and K
+    [Fact]   // the black box's number keys and K
     public void NumberKeysAndKSwitchTheBlackBoxScreens()
     {
         Start();
@@ -196,7 +196,7 @@ public class GameFlowTests : GameTest
         Assert.Equal("DeadText: YOU DIED_", Line("DeadText: "));
     }
 
-    [Fact]   // job 17: the level's debug keys
+    [Fact]   // the level's debug keys
     public void DebugKeysInTheLevel()
     {
         IntoLevel();

@@ -1,11 +1,11 @@
-// Job 10 and its rules: the hazards beside the second level's path kill the player; VivePlayerCollision's delay and restore.
+// The hazards beside the second level's path kill the player; VivePlayerCollision's delay and restore.
 using UnityEngine;
 using UnityStandardAssets.ImageEffects;
 using Xunit;
 
 public class HazardTests : GameTest
 {
-    [Theory]   // job 10: debug-walk into each hazard; it hits, and 3 s later the dead screen counts up
+    [Theory]   // debug-walk into each hazard; it hits, and 3 s later the dead screen counts up
     [InlineData("fall", 0, KeyCode.A, 3, 0.5f)]
     [InlineData("spear trap", 6, KeyCode.A, 2, 2)]
     [InlineData("pendulum", 9.5f, KeyCode.A, 2, 0.5f)]
@@ -27,7 +27,7 @@ public class HazardTests : GameTest
         Assert.StartsWith("rig: BLACKBOX", Line("rig: "));
     }
 
-    [Fact]   // job 10: the pendulums swing
+    [Fact]   // the pendulums swing
     public void PendulumsSwing()
     {
         IntoSecondLevel(1);

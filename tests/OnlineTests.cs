@@ -1,4 +1,4 @@
-// Job 14 and its rules: the online highscore through the score server stand-in, PostRequests' signed requests,
+// The online highscore through the score server stand-in, PostRequests' signed requests,
 // JSONprocessor's rows.
 using System;
 using System.Collections.Generic;
@@ -56,7 +56,7 @@ public class OnlineTests : GameTest
 
     static RankElement[] Rows => One<JSONprocessor>().rankElements.Where(r => r.gameObject.activeInHierarchy).ToArray();
 
-    [Fact]   // job 14: a signed-in user with a new best registers and uploads; the ranks around it show, its own marked
+    [Fact]   // a signed-in user with a new best registers and uploads; the ranks around it show, its own marked
     public void ASignedInNewBestIsUploadedAndRankedAmongOthers()
     {
         Environment.SetEnvironmentVariable("GAME_OCULUS_USER", "42:o'neil");
@@ -80,7 +80,7 @@ public class OnlineTests : GameTest
         Assert.Equal(loads + 1, Log.Split("start waypoints").Length);   // the game restarted, once
     }
 
-    [Fact]   // job 14: without a user the ranks around the score show, none marked
+    [Fact]   // without a user the ranks around the score show, none marked
     public void WithoutAUserTheRanksAroundTheScoreShow()
     {
         StartServer();
@@ -94,7 +94,7 @@ public class OnlineTests : GameTest
         Assert.DoesNotContain(Rows, r => r.rank_bg.activeSelf);
     }
 
-    [Fact]   // job 14: offline the end screen says so, and its tap restarts the game
+    [Fact]   // offline the end screen says so, and its tap restarts the game
     public void OfflineTheTapRestartsTheGame()
     {
         Environment.SetEnvironmentVariable("GAME_REACHABILITY", "NotReachable");

@@ -1,4 +1,4 @@
-// Jobs 18-24: quality by device, and what stands outside the game flow (promo codes, cameras, gaze, store user,
+// Quality by device, and what stands outside the game flow (promo codes, cameras, gaze, store user,
 // app utilities, small movers).
 using System;
 using System.IO;
@@ -12,7 +12,7 @@ public class OutsideTests : GameTest
 {
     static float Alpha(string name) => Find<Renderer>(name).material.color.a;
 
-    [Theory]   // job 18: the named models get the low-end materials
+    [Theory]   // the named models get the low-end materials
     [InlineData("SM-G920F", "LowQuality", "LowQuality", "MonsterSkinLQ", false)]
     [InlineData("PC", "HighQuality", "HighQualityTrail", "MonsterSkinHQ", true)]
     public void TheDeviceModelPicksTheMaterials(string model, string mesh, string trail, string skin, bool highEnd)
@@ -29,7 +29,7 @@ public class OutsideTests : GameTest
         Assert.StartsWith(skin, One<MonsterSkinMobile>().bodyRenderer.sharedMaterial.name);
     }
 
-    [Theory]   // job 18: bloom stays on at 60 fps, goes off under 50
+    [Theory]   // bloom stays on at 60 fps, goes off under 50
     [InlineData(1 / 60f, true)]
     [InlineData(1 / 30f, false)]
     public void BloomGoesOffUnderFiftyFramesASecond(float frame, bool bloom)
@@ -40,7 +40,7 @@ public class OutsideTests : GameTest
         Assert.Equal(bloom, Scenes.Rig.GetComponent<FacePunch>().useBloom);
     }
 
-    [Fact]   // job 19: a right code unlocks its flavour; the next game's guns and bullets take it
+    [Fact]   // a right code unlocks its flavour; the next game's guns and bullets take it
     public void APromoCodeUnlocksTheNextGamesFlavour()
     {
         Start(Scenes.Outside);
@@ -65,7 +65,7 @@ public class OutsideTests : GameTest
         Assert.Equal(new Color(0, 0.7f, 1), Find<MeshRenderer>("Barrel").sharedMaterial.color);
     }
 
-    [Fact]   // job 20: V next preset, C previous, X pauses and plays its path, Z rewinds it
+    [Fact]   // V next preset, C previous, X pauses and plays its path, Z rewinds it
     public void CinematicCamerasSwitchAndPlayTheirPaths()
     {
         Start(Scenes.Outside);
@@ -93,7 +93,7 @@ public class OutsideTests : GameTest
         Assert.Equal("CineCam3", cam.parent.name);
     }
 
-    [Fact]   // job 21: gazing at the target fills the circle and acts; looking away unloads
+    [Fact]   // gazing at the target fills the circle and acts; looking away unloads
     public void GazingFillsTheLoaderAndActs()
     {
         Start(Scenes.Outside);
@@ -111,7 +111,7 @@ public class OutsideTests : GameTest
         Assert.Equal(0, loader.progress);
     }
 
-    [Theory]   // job 22 (and OculusUserHandler's rule): the user shows only behind the store's check
+    [Theory]   // the user shows only behind the store's check, in OculusUserHandler too
     [InlineData(false, "OculusUser: You do not own this game")]
     [InlineData(true, "OculusUser: You are:  42 alice http://127.0.0.1/alice.png")]
     public void TheStoreUserShowsOnlyWhenEntitled(bool entitled, string line)
@@ -133,7 +133,7 @@ public class OutsideTests : GameTest
         Assert.Null(placed.GetUserName());
     }
 
-    [Fact]   // job 23
+    [Fact]
     public void AppUtilGivesTheVideoTheDataFoldersDiskAndAnAlert()
     {
         string here = Directory.GetCurrentDirectory();
@@ -153,7 +153,7 @@ public class OutsideTests : GameTest
         Assert.Contains("[Alert] Storage: Not enough space [OK] [Cancel]", Log);
     }
 
-    [Fact]   // job 24: what moves by itself outside the game
+    [Fact]   // what moves by itself outside the game
     public void SmallMoversMoveAndTheFloatingBallOpensTheBigAnus()
     {
         Start(Scenes.Outside);
@@ -175,7 +175,7 @@ public class OutsideTests : GameTest
         Assert.Equal(30, follower.eulerAngles.x, 0);
     }
 
-    [Fact]   // job 24: what acts when called outside the game
+    [Fact]   // what acts when called outside the game
     public void SmallPartsActWhenCalled()
     {
         Start(Scenes.Outside);
@@ -211,7 +211,7 @@ public class OutsideTests : GameTest
         Assert.Equal(new[] { "Full", "Full", "Full", "Empty", "Empty" }, One<ProgressPanel>().items.Select(i => i.overrideSprite.name));
     }
 
-    [Fact]   // job 24: the game's small parts
+    [Fact]   // the game's small parts
     public void GameSmallPartsFollowTheHeadAndAct()
     {
         Start();

@@ -1,4 +1,4 @@
-// The rules the jobs rest on, each through the class that keeps it (the online and hazard rules are with their jobs).
+// The rules the game rests on, each through the class that keeps it (the online and hazard rules are in OnlineTests and HazardTests).
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
