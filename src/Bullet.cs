@@ -14,7 +14,6 @@ public class Bullet : Bullet_Abstract {
 
 	public GameObject hitEffect;
 
-	private Vector3 normal;
 	private float startTime;
 	private float aliveDuration = 2.0f; 
 
@@ -57,7 +56,6 @@ public class Bullet : Bullet_Abstract {
         // Spin eases down to 20 percent of the start speed over two seconds.
         rotatorTween = DOTween.To(() => rotator.speed, x => rotator.speed = x, targetRotatorSpeed, 2f);
         
-        normal = transform.up;
         startTime = Time.time;
         // Deactivates after aliveDuration seconds when nothing is hit.
         cleanupTween = DOVirtual.DelayedCall(aliveDuration, Cleanup);
